@@ -1,0 +1,109 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using SB_Common;
+using Jayrock.Json;
+using SB_BLL;
+using SB_Model;
+using System.IO;
+
+public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Insert : System.Web.UI.Page
+{
+    public static string pid = string.Empty;
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        N47_User_BLL.AdminNotLoginBack();//判断是否登录
+        if (!IsPostBack)
+        {
+            txtdn_number.Text= DateTime.Now.ToString("yyMMddhhmmss"+ string.Format("{0}",DateTime.Now.Millisecond));
+            txtdn_date.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+
+
+        }
+    }
+
+    protected void btnSubmit_Click(object sender, EventArgs e)
+    {
+        int result=Save();
+        if (result == 1)
+        {
+            MessageBox.ResponseScript(this, "window.opener.reload('last');");
+        }
+        else if (result == 2)
+        {
+            MessageBox.Show(this, "错误！保存失败");
+        }
+        
+    }
+    protected void btnClose_Click(object sender, EventArgs e)
+    {
+
+        int result = Save();
+        if (result == 1)
+        {
+            MessageBox.ResponseScript(this, "window.close();window.opener.reload('last');");
+        }
+        else if (result == 2)
+        {
+            MessageBox.Show(this, "错误！保存失败");
+        }
+    }
+    /// <summary>
+    /// 保存
+    /// </summary>
+    private int Save()
+    {
+        if (this.txtdn_number.Text.Length > 50)
+        {
+            MessageBox.Show(this.Page, "单号最多只能填写50个字符！当前" + this.txtdn_number.Text.Length + "字符");
+            return 3;
+        }
+        if (this.txtdn_address.Text.Length > 100)
+        {
+            MessageBox.Show(this.Page, "地址最多只能填写100个字符！当前" + this.txtdn_address.Text.Length + "字符");
+            return 3;
+        }
+        if (this.txtdn_delivery.Text.Length > 50)
+        {
+            MessageBox.Show(this.Page, "送货单位最多只能填写50个字符！当前" + this.txtdn_delivery.Text.Length + "字符");
+            return 3;
+        }
+        if (this.txtdn_note.Text.Length > 50)
+        {
+            MessageBox.Show(this.Page, "备注最多只能填写50个字符！当前" + this.txtdn_note.Text.Length + "字符");
+            return 3;
+        }
+        string _dn_number = PageValidate.InputText(txtdn_number.Text, 50);
+        Guid _dn_customer = (this.ddldn_customer.Text.Trim() == string.Empty) ? Guid.Empty : new Guid(this.ddldn_customer.Text.Trim());
+        string _dn_address = PageValidate.InputText(txtdn_address.Text, 100);
+        string _dn_delivery = PageValidate.InputText(txtdn_delivery.Text, 50);
+        DateTime _dn_date = DateTime.Parse(txtdn_date.Text);
+        string _dn_note = PageValidate.InputText(txtdn_note.Text, 50);
+        N47_DeliveryNote_Model N47_DeliveryNote_MODEL = new N47_DeliveryNote_Model();
+        N47_DeliveryNote_BLL N47_DeliveryNote_BLL = new N47_DeliveryNote_BLL();
+
+        N47_DeliveryNote_MODEL.dn_id = Guid.NewGuid();
+        N47_DeliveryNote_MODEL.dn_number = _dn_number;
+        N47_DeliveryNote_MODEL.dn_customer = _dn_customer;
+        N47_DeliveryNote_MODEL.dn_address = _dn_address;
+        N47_DeliveryNote_MODEL.dn_delivery = _dn_delivery;
+        N47_DeliveryNote_MODEL.dn_date = _dn_date;
+        N47_DeliveryNote_MODEL.dn_uid = new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin));
+        N47_DeliveryNote_MODEL.dn_note = _dn_note;
+
+        JsonArray ja = new JsonArray();
+        JsonReader jsonReader = new JsonTextReader(new StringReader(this.hfoption.Value));
+        ja.Import(jsonReader);
+       
+        bool result = N47_DeliveryNote_BLL.Add(N47_DeliveryNote_MODEL,ja);
+        if (!result)
+        {
+            return 2;
+        }
+        return 1;
+       
+    }
+}

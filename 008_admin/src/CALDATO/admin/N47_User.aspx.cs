@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public partial class SB_admin_N47_User : System.Web.UI.Page
+{
+    /// <summary>
+    /// 页面加载
+    /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        SB_BLL.N47_User_BLL.AdminNotLoginBack();
+    }
+}
