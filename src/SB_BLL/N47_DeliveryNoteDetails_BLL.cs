@@ -148,7 +148,7 @@ namespace SB_BLL
 
             query.AddOrder(N47_DeliveryNoteDetails_DAL.dnd_index);
 
-            query.AddParam(GetParam(N47_DeliveryNoteDetails_DAL.dnd_dnid, dn_id), OperType.And);
+            query.AddParam(GetParam(N47_DeliveryNoteDetails_DAL.dnd_dnid, dn_id), OperType.Equals);
 
             return QueryData(query);
         }

@@ -192,7 +192,7 @@ namespace SB_BLL
             MyQuery query = new MyQuery(from);
             query.AddColumn(N47_User_DAL.u_name);
             query.AddOrder(N47_Planner_DAL.pl_index);
-            query.AddParam(GetParam(N47_Planner_DAL.pl_pid, pid), OperType.equals);
+            query.AddParam(GetParam(N47_Planner_DAL.pl_pid, pid), OperType.Equals);
             return QueryData(query);
         }
 

@@ -509,8 +509,8 @@ namespace SB_BLL
             query.AddColumn(N47_Project_DAL.p_orderTakers);
             query.AddColumn(string.Format("round(isNull({0},0) * isNull({1},0),2) as p_sumPrice",N47_Project_DAL.p_unitPrice,N47_Project_DAL.p_quantity));
             query.AddOrder(N47_Project_DAL.p_index);
-            query.AddParam(GetParam(N47_Project_DAL.p_cdate,start), OperType.GreaterThanOrEqual);
-            query.AddParam(GetParam(N47_Project_DAL.p_cdate,end), OperType.LessThanOrEqual);
+            query.AddParam(GetParam(N47_Project_DAL.p_cdate,start), OperType.GreaterThanAndEquals);
+            query.AddParam(GetParam(N47_Project_DAL.p_cdate,end), OperType.LessThanAndEquals);
             return QueryData(query);
         }
 

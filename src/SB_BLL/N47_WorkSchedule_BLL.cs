@@ -193,7 +193,7 @@ namespace SB_BLL
             query.AddColumn(N47_WorkSchedule_DAL.ws_content);
             query.AddColumn(N47_User_DAL.u_name);
             query.AddOrder(N47_WorkSchedule_DAL.ws_index);
-            query.AddParam(GetParam(N47_WorkSchedule_DAL.ws_pid,pid), OperType.Equal);
+            query.AddParam(GetParam(N47_WorkSchedule_DAL.ws_pid,pid), OperType.Equals);
             return service.QueryData(query);
         }
 

@@ -35,7 +35,7 @@ public partial class SB_admin_N47_Customer_N47_Customer_Dataview : System.Web.UI
             query.AddColumn(N47_Customer_DAL.c_udate);
             query.AddOrder(N47_Customer_DAL.c_index);
             BuildQuery(query);
-            DataTable groupDT = bll.PageingQuery(page, row, query, ref total);
+            DataTable groupDT = bll.PageingQuery(page, row, query, out total);
             jo.Accumulate("total", total);
             JsonArray ja = new JsonArray();
             for (int i = 0; i < groupDT.Rows.Count; i++)
@@ -66,40 +66,40 @@ public partial class SB_admin_N47_Customer_N47_Customer_Dataview : System.Web.UI
     {
         if (Request["c_id"] != null && Request["c_id"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_id, new System.Guid(Request["c_id"].ToString().Trim())), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_id, new System.Guid(Request["c_id"].ToString().Trim())), OperType.Equals);
         }
         if (Request["c_name"] != null && Request["c_name"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_name, Request["c_name"].ToString().Trim()), OperType.Like);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_name, Request["c_name"].ToString().Trim()), OperType.Contains);
         }
         if (Request["c_linkman"] != null && Request["c_linkman"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_linkman, Request["c_linkman"].ToString().Trim()), OperType.Like);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_linkman, Request["c_linkman"].ToString().Trim()), OperType.Contains);
         }
         if (Request["c_tel"] != null && Request["c_tel"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_tel, Request["c_tel"].ToString().Trim()), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_tel, Request["c_tel"].ToString().Trim()), OperType.Equals);
         }
         if (Request["c_qq"] != null && Request["c_qq"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_qq, Request["c_qq"].ToString().Trim()), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_qq, Request["c_qq"].ToString().Trim()), OperType.Equals);
         }
         if (Request["c_contact"] != null && Request["c_contact"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_contact, Request["c_contact"].ToString().Trim()), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_contact, Request["c_contact"].ToString().Trim()), OperType.Equals);
         }
         if (Request["c_note"] != null && Request["c_note"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_note, Request["c_note"].ToString().Trim()), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_note, Request["c_note"].ToString().Trim()), OperType.Equals);
         }
         //客户更新时间
         if (Request["c_udate"] != null && Request["c_udate"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_udate, Request["c_udate"].ToString().Trim()), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_udate, Request["c_udate"].ToString().Trim()), OperType.Equals);
         }
         if (Request["c_index"] != null && Request["c_index"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Customer_DAL.c_index, Convert.ToInt32(Request["c_index"].ToString().Trim())), OperType.Eq);
+            query.AddParam(bll.GetParam(N47_Customer_DAL.c_index, Convert.ToInt32(Request["c_index"].ToString().Trim())), OperType.Equals);
         }
     }
 } 

@@ -40,7 +40,7 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_Dataview : System.Web.UI
 
         myquery.AddColumn(N47_Project_DAL.p_uid);
         myquery.AddOrder(N47_Dispatch_DAL.d_index);
-        myquery.AddParam(bll.GetParam(N47_Dispatch_DAL.d_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equal);
+        myquery.AddParam(bll.GetParam(N47_Dispatch_DAL.d_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
 
 
         DataTable dt = bll.QueryData(myquery);

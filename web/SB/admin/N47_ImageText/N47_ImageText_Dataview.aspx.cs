@@ -48,7 +48,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Dataview : System.Web.
 
 
 
-        my.AddParam(bll.GetParam(N47_ImageText_DAL.it_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Eq);
+        my.AddParam(bll.GetParam(N47_ImageText_DAL.it_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
 
 
 

@@ -36,7 +36,7 @@ public partial class SB_admin_N47_Materiel_N47_Materiel_Dataview : System.Web.UI
         query.AddColumn(N47_Materiel_DAL.m_uid); //投料人必须是当前用户
         query.AddColumn(N47_Project_DAL.p_uid); //项目负责人必须是当前用户
         query.AddOrder(N47_Materiel_DAL.m_index);
-        query.AddParam(bll.GetParam(N47_Materiel_DAL.m_pid, new Guid(Request["pid"].ToString().Trim())), OperType.equal);
+        query.AddParam(bll.GetParam(N47_Materiel_DAL.m_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
 
         DataTable dt = bll.QueryData(query);
 

@@ -44,7 +44,7 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Dataview : Syste
         q.AddColumn(N47_Project_DAL.p_uid);
         q.AddOrder(N47_Photographer_DAL.pr_index);
         //查询参数
-        q.AddParam(bll.GetParam(N47_Photographer_DAL.pr_pid, new Guid(Request["pid"].ToString().Trim())), OperType.LogicalAnd);
+        q.AddParam(bll.GetParam(N47_Photographer_DAL.pr_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
         //调用查询模式
         DataTable dt = bll.QueryData(q);
 

@@ -44,7 +44,7 @@ public partial class SB_admin_N47_Planner_N47_Planner_Dataview : System.Web.UI.P
 
 
         clsQuery.AddOrder(N47_Planner_DAL.pl_index);
-        clsQuery.AddParam(bll.GetParam(N47_Planner_DAL.pl_pid, new Guid(Request["pid"].ToString().Trim())), OperType.and);
+        clsQuery.AddParam(bll.GetParam(N47_Planner_DAL.pl_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
 
         DataTable tbl = bll.QueryData(clsQuery);
 

@@ -58,7 +58,7 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Dataview : System.Web.UI.Page
             //添加查询条件
             this.BuildQuery(query);
 
-            DataTable dt = this.bll.PageingQuery(intPageIndex, intPageSize, query, ref totalCount);
+            DataTable dt = this.bll.PageingQuery(intPageIndex, intPageSize, query, out totalCount);
             obj.Accumulate("total", totalCount);
             JsonArray list = new JsonArray();
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -108,36 +108,36 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Dataview : System.Web.UI.Page
     public void BuildQuery(MyQuery query)
     {
         if (Request["pf_id"] != null && Request["pf_id"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_id, new Guid(Request["pf_id"].ToString().Trim())), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_id, new Guid(Request["pf_id"].ToString().Trim())), OperType.Equals);
         if (Request["pf_pid"] != null && Request["pf_pid"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_pid, new Guid(Request["pf_pid"].ToString().Trim())), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_pid, new Guid(Request["pf_pid"].ToString().Trim())), OperType.Equals);
         if (Request["pf_index"] != null && Request["pf_index"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_index, Convert.ToInt32(Request["pf_index"].ToString().Trim())), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_index, Convert.ToInt32(Request["pf_index"].ToString().Trim())), OperType.Equals);
         if (Request["pf_number"] != null && Request["pf_number"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_number, Request["pf_number"].ToString().Trim()), OperType.Like);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_number, Request["pf_number"].ToString().Trim()), OperType.Contains);
         if (Request["pf_name"] != null && Request["pf_name"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_name, Request["pf_name"].ToString().Trim()), OperType.Like);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_name, Request["pf_name"].ToString().Trim()), OperType.Contains);
         if (Request["pf_size"] != null && Request["pf_size"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_size, Request["pf_size"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_size, Request["pf_size"].ToString().Trim()), OperType.Equals);
         if (Request["pf_amount"] != null && Request["pf_amount"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_amount, Request["pf_amount"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_amount, Request["pf_amount"].ToString().Trim()), OperType.Equals);
         if (Request["pf_sumAmout"] != null && Request["pf_sumAmout"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_sumAmout, Request["pf_sumAmout"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_sumAmout, Request["pf_sumAmout"].ToString().Trim()), OperType.Equals);
         if (Request["pf_cover"] != null && Request["pf_cover"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_cover, Request["pf_cover"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_cover, Request["pf_cover"].ToString().Trim()), OperType.Equals);
         if (Request["pf_insidePages"] != null && Request["pf_insidePages"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_insidePages, Request["pf_insidePages"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_insidePages, Request["pf_insidePages"].ToString().Trim()), OperType.Equals);
         if (Request["pf_other"] != null && Request["pf_other"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_other, Request["pf_other"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_other, Request["pf_other"].ToString().Trim()), OperType.Equals);
         if (Request["pf_bindingStyle"] != null && Request["pf_bindingStyle"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_bindingStyle, Request["pf_bindingStyle"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_bindingStyle, Request["pf_bindingStyle"].ToString().Trim()), OperType.Equals);
         if (Request["pf_delivery"] != null && Request["pf_delivery"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_delivery, Request["pf_delivery"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_delivery, Request["pf_delivery"].ToString().Trim()), OperType.Equals);
         if (Request["pf_deliveryMode"] != null && Request["pf_deliveryMode"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_deliveryMode, Request["pf_deliveryMode"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_deliveryMode, Request["pf_deliveryMode"].ToString().Trim()), OperType.Equals);
         if (Request["pf_note"] != null && Request["pf_note"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_note, Request["pf_note"].ToString().Trim()), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_note, Request["pf_note"].ToString().Trim()), OperType.Equals);
         if (Request["pf_cdate"] != null && Request["pf_cdate"].ToString().Trim() != String.Empty)
-            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_cdate, DateTime.Parse(Request["pf_cdate"].ToString().Trim())), OperType.Equal);
+            query.AddParam(this.bll.GetParam(N47_PrintForm_DAL.pf_cdate, DateTime.Parse(Request["pf_cdate"].ToString().Trim())), OperType.Equals);
     }
 }

@@ -33,7 +33,7 @@ public class SB_admin_N47_Program_N47_Program_Dataview : System.Web.UI.Page
         Myquery.AddColumn(SB_DAL.N47_Project_DAL.p_uid);
 
         Myquery.AddOrder(SB_DAL.N47_Program_DAL.pm_index);
-        Myquery.AddParam(bll.GetParam(SB_DAL.N47_Program_DAL.pm_pid, new Guid(Request["pid"].ToString().Trim())), SB_DBUtility.OperType.Equal);
+        Myquery.AddParam(bll.GetParam(SB_DAL.N47_Program_DAL.pm_pid, new Guid(Request["pid"].ToString().Trim())), SB_DBUtility.OperType.Equals);
 
         DataTable table = bll.QueryData(Myquery);
 

@@ -85,10 +85,10 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                 query.AddParam(string.Format("exists(Select * from {0} where {1} = '{{{2}}}' AND {3}={4} )", N47_Photographer_DAL.TableName, N47_Photographer_DAL.pr_uid, cuserid, N47_Photographer_DAL.pr_pid, N47_Project_DAL.p_id), true);
                 query.AddParam(string.Format("exists(Select * from {0} where {1} = '{{{2}}}' AND {3}={4} )", N47_Planner_DAL.TableName, N47_Planner_DAL.pl_uid, cuserid, N47_Planner_DAL.pl_pid, N47_Project_DAL.p_id), true);
                 query.AddParam(string.Format("exists(Select * from {0} where {1} = '{{{2}}}' AND {3}={4} )", N47_Servicer_DAL.TableName, N47_Servicer_DAL.s_uid, cuserid, N47_Servicer_DAL.s_pid, N47_Project_DAL.p_id), true);
-                query.AddParam(bll.GetParam(N47_Project_DAL.p_uid, cuserid), OperType.Equal, true);
+                query.AddParam(bll.GetParam(N47_Project_DAL.p_uid, cuserid), OperType.Equals, true);
             }
             BuildQuery(query);
-            DataTable dt = bll.PageingQuery(pageindex, pagesize, query, ref rowCount);
+            DataTable dt = bll.PageingQuery(pageindex, pagesize, query, out rowCount);
             jobj.Accumulate("total", rowCount);
             JsonArray array = new JsonArray();
             bool canEdit = true, isCreate = true;
@@ -171,56 +171,56 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
     {
         if (Request["p_id"] != null && Request["p_id"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_id, new Guid(Request["p_id"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_id, new Guid(Request["p_id"].ToString().Trim())), OperType.Equals);
         }
         if (Request["p_name"] != null && Request["p_name"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_name, Request["p_name"].ToString().Trim()), OperType.Like);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_name, Request["p_name"].ToString().Trim()), OperType.Contains);
         }
         if (Request["p_customer"] != null && Request["p_customer"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_customer, new Guid(Request["p_customer"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_customer, new Guid(Request["p_customer"].ToString().Trim())), OperType.Equals);
         }
         if (Request["c_name"] != null && Request["c_name"].ToString().Trim() != string.Empty)
         {
             N47_Customer_BLL customerBLL = new N47_Customer_BLL();
-            query.AddParam(customerBLL.GetParam(N47_Customer_DAL.c_name, Request["c_name"].ToString().Trim()), OperType.Like);
+            query.AddParam(customerBLL.GetParam(N47_Customer_DAL.c_name, Request["c_name"].ToString().Trim()), OperType.Contains);
         }
         if (Request["p_depart"] != null && Request["p_depart"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_depart, Request["p_depart"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_depart, Request["p_depart"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_linkman"] != null && Request["p_linkman"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_linkman, Request["p_linkman"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_linkman, Request["p_linkman"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_tel"] != null && Request["p_tel"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_tel, Request["p_tel"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_tel, Request["p_tel"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_qq"] != null && Request["p_qq"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_qq, Request["p_qq"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_qq, Request["p_qq"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_contact"] != null && Request["p_contact"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_contact, Request["p_contact"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_contact, Request["p_contact"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_note"] != null && Request["p_note"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_note, Request["p_note"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_note, Request["p_note"].ToString().Trim()), OperType.Equals);
         }
         if (Request["p_index"] != null && Request["p_index"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_index, Convert.ToInt32(Request["p_index"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_index, Convert.ToInt32(Request["p_index"].ToString().Trim())), OperType.Equals);
         }
         if (Request["p_orderTakers"] != null && Request["p_orderTakers"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_orderTakers, new Guid(Request["p_orderTakers"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_orderTakers, new Guid(Request["p_orderTakers"].ToString().Trim())), OperType.Equals);
         }
         if (Request["p_uid"] != null && Request["p_uid"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_Project_DAL.p_uid, new Guid(Request["p_uid"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_Project_DAL.p_uid, new Guid(Request["p_uid"].ToString().Trim())), OperType.Equals);
         }
         //未安排
         if (Request["p_notPlan"] != null && Request["p_notPlan"].ToString().Trim() == "true")

@@ -46,7 +46,7 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Dataview : System.Web.UI
         //添加排序
         query.AddOrder(N47_Servicer_DAL.s_index);
 
-        query.AddParam(bll.GetParam(N47_Servicer_DAL.s_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equal);
+        query.AddParam(bll.GetParam(N47_Servicer_DAL.s_pid, new Guid(Request["pid"].ToString().Trim())), OperType.Equals);
         DataTable dt = bll.QueryData(query);
 
 

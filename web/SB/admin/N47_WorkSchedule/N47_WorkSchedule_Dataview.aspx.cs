@@ -46,7 +46,7 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Dataview : Syste
             query.AddOrder(N47_WorkSchedule_DAL.ws_index);
             BuildQuery(query);//构造查询条件
             
-            DataTable dt = bll.PageingQuery(model_page, model_rows, query, ref totalCount);
+            DataTable dt = bll.PageingQuery(model_page, model_rows, query, out totalCount);
             result.Accumulate("total", totalCount);
             JsonArray rows = new JsonArray();
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -79,33 +79,33 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Dataview : Syste
     {
         if (Request["ws_id"] != null && Request["ws_id"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_id, new Guid(Request["ws_id"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_id, new Guid(Request["ws_id"].ToString().Trim())), OperType.Equals);
         }
         if (Request["ws_pid"] != null && Request["ws_pid"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_pid, new Guid(Request["ws_pid"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_pid, new Guid(Request["ws_pid"].ToString().Trim())), OperType.Equals);
         }
         if (Request["ws_uid"] != null && Request["ws_uid"].ToString().Trim() != string.Empty)
         {
             Guid uid = SB_Common.PageValidate.isGuid(Request["ws_uid"].ToString());
             if (uid != Guid.Empty)
-                query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_uid, new Guid(Request["ws_uid"].ToString().Trim())), SB_DBUtility.OperType.Equal);
+                query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_uid, new Guid(Request["ws_uid"].ToString().Trim())), SB_DBUtility.OperType.Equals);
         }
         if (Request["ws_date"] != null && Request["ws_date"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_date, DateTime.Parse(Request["ws_date"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_date, DateTime.Parse(Request["ws_date"].ToString().Trim())), OperType.Equals);
         }
         if (Request["ws_content"] != null && Request["ws_content"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_content, Request["ws_content"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_content, Request["ws_content"].ToString().Trim()), OperType.Equals);
         }
         if (Request["ws_index"] != null && Request["ws_index"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_index, Convert.ToInt32(Request["ws_index"].ToString().Trim())), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_index, Convert.ToInt32(Request["ws_index"].ToString().Trim())), OperType.Equals);
         }
         if (Request["ws_note"] != null && Request["ws_note"].ToString().Trim() != string.Empty)
         {
-            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_note, Request["ws_note"].ToString().Trim()), OperType.Equal);
+            query.AddParam(bll.GetParam(N47_WorkSchedule_DAL.ws_note, Request["ws_note"].ToString().Trim()), OperType.Equals);
         }
     }
 }
