@@ -2,13 +2,13 @@
 # Starts the site on this machine: the SQL Server stand-in (stubs/SqlServer, database created from db/N47.sql on
 # first start), fastcgi-mono-server4 serving web/, and nginx in front of it; everything binds to 127.0.0.1.
 # Settings: SB_HTTP_PORT (8080), SB_FCGI_PORT (9000), SB_DATA (./data: database files, nginx config and logs).
-# The stand-in's port, 14330, is the one web/web.config names.
+# The stand-in listens on the port that web/web.config's connection strings name.
 set -e
 cd "$(dirname "$0")"
 ROOT=$(pwd)
 HTTP_PORT=${SB_HTTP_PORT:-8080}
 FCGI_PORT=${SB_FCGI_PORT:-9000}
-SQL_PORT=14330
+SQL_PORT=$(grep -o '127.0.0.1,[0-9]*' web/web.config | head -1 | cut -d, -f2)
 DATA=$(mkdir -p "${SB_DATA:-$ROOT/data}" && cd "${SB_DATA:-$ROOT/data}" && pwd)
 SQL_DLL=stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll
 

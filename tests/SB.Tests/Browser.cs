@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+
+namespace SB.Tests;
+
+/// <summary>A user's browser: keeps the cookies, gets pages and posts WebForms forms back with their hidden fields.</summary>
+public sealed class Browser
+{
+    readonly HttpClient client;
+    readonly string baseUrl;
+    public HttpStatusCode Status { get; private set; }
+
+    public Browser(SiteFixture site)
+    {
+        baseUrl = site.BaseUrl;
+        client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true }) { Timeout = TimeSpan.FromSeconds(120) };
+    }
+
+    public static Browser LoggedIn(SiteFixture site, string user = "admin", string password = "admin")
+    {
+        var b = new Browser(site);
+        string html = b.Submit("SB/login/SysLogin.aspx", "btnLogin", ("txtUser", user), ("txtPass", password));
+        if (!html.Contains("Exit.aspx")) throw new InvalidOperationException("login failed for " + user);
+        return b;
+    }
+
+    public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url(path)));
+
+    public JsonElement Json(string path, params (string, string)[] fields) => JsonDocument.Parse(Post(path, fields)).RootElement;
+
+    public string Post(string path, params (string, string)[] fields) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url(path)) { Content = new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2))) });
+
+    /// <summary>GETs the form page, then posts it back: its hidden fields and inputs, the given fields and the button.</summary>
+    public string Submit(string path, string button, params (string, string)[] fields)
+    {
+        string html = Get(path);
+        var form = new Dictionary<string, string>();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
+        {
+            string name = Attr(m.Value, "name");
+            string type = Attr(m.Value, "type") ?? "text";
+            if (name == null || type == "submit" || type == "button" || type == "file") continue;
+            if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked")) continue;
+            form[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : ""));
+        }
+        foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+            form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
+        foreach (Match m in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            var selected = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected");
+            var first = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+            var pick = selected.Success ? selected : first;
+            if (pick.Success) form[m.Groups[1].Value] = WebUtility.HtmlDecode(pick.Groups[1].Success ? pick.Groups[1].Value : pick.Groups[2].Value);
+        }
+        foreach (var (name, value) in fields)
+        {
+            if (value == null) form.Remove(name); else form[name] = value;
+        }
+        if (button != null) form[button] = "submit";
+        string action = Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value;
+        string target = new Uri(new Uri(Url(path)), WebUtility.HtmlDecode(action)).ToString();
+        return Post(target, form.Select(f => (f.Key, f.Value)).ToArray());
+    }
+
+    string Url(string path) => path.StartsWith("http") ? path : baseUrl + path;
+
+    static string Attr(string tag, string name)
+    {
+        var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+        return m.Success ? m.Groups[1].Value : null;
+    }
+
+    string Send(HttpRequestMessage request)
+    {
+        var response = client.SendAsync(request).Result;
+        Status = response.StatusCode;
+        return response.Content.ReadAsStringAsync().Result;
+    }
+}
