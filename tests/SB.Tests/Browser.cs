@@ -68,6 +68,30 @@ public sealed class Browser
         return Post(target, form.Select(f => (f.Key, f.Value)).ToArray());
     }
 
+    /// <summary>Posts a form back as multipart, with one file in the FileUpload named fileField.</summary>
+    public string Upload(string path, string button, string fileField, string fileName, byte[] content, params (string, string)[] fields)
+    {
+        string html = Get(path);
+        var body = new MultipartFormDataContent();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            body.Add(new StringContent(WebUtility.HtmlDecode(Attr(m.Value, "value") ?? "")), Attr(m.Value, "name"));
+        foreach (var (name, value) in fields) body.Add(new StringContent(value), name);
+        body.Add(new StringContent("submit"), button);
+        body.Add(new ByteArrayContent(content), fileField, fileName);
+        string action = Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value;
+        return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(Url(path)), WebUtility.HtmlDecode(action))) { Content = body });
+    }
+
+    /// <summary>Adds a user through the user page (as the administrator) and returns its id.</summary>
+    public static string AddUser(SiteFixture site, string login, int role = 0, bool admin = false)
+    {
+        var b = LoggedIn(site);
+        b.Submit("SB/admin/N47_User/N47_User_Insert.aspx", "btnClose", ("txtu_name", "员工" + login), ("txtu_user", login), ("txtu_pass", "pw"),
+            ("cbu_isLogin", "on"), ("cbu_isAdmin", admin ? "on" : null), ("ddlu_role", role.ToString()));
+        var rows = b.Json("SB/admin/N47_User/N47_User_Dataview.aspx", ("page", "1"), ("rows", "10"), ("u_user", login)).GetProperty("rows");
+        return rows.EnumerateArray().Single(r => r.GetProperty("u_user").GetString() == login).GetProperty("id").GetString();
+    }
+
     string Url(string path) => path.StartsWith("http") ? path : baseUrl + path;
 
     static string Attr(string tag, string name)
