@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="N47_ImageText_Dataview.aspx.cs" Inherits="SB_admin_N47_ImageText_N47_ImageText_Dataview" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Src="N47_Program_SetShow.aspx.cs" Inherits="SB_admin_N47_Program_N47_Program_SetShow" %>

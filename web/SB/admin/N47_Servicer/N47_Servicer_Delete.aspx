@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="N47_Servicer_Delete.aspx.cs" Inherits="SB_admin_N47_Servicer_N47_Servicer_Delete" %>
