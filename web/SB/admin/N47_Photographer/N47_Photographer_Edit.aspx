@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="N47_Photographer_Edit.aspx.cs" Inherits="SB_admin_N47_Photographer_N47_Photographer_Edit" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>编辑摄影单</title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <p>摄影数量：<asp:TextBox ID="txtpr_number" runat="server" /></p>
+        <p>工作日期（yyyy-MM-dd HH）：<asp:TextBox ID="txtpr_date" runat="server" /></p>
+        <p>备注：<asp:TextBox ID="txtpr_note" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /></p>
+        <p><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /></p>
+    </form>
+</body>
+</html>
