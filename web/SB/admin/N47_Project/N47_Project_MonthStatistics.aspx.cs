@@ -43,7 +43,7 @@ public partial class SB_admin_N47_Project_N47_Project_MonthStatistics : System.W
             return;
         }
         DateTime startTime = DateTime.Parse(string.Format("{0}-01", date.ToString("yyyy-MM")));
-        DateTime endTime = DateTime.Parse(string.Format("{0}-{1}", date.ToString("yyyy-MM"), DateTime.DaysInMonth(date.Year, date.Month)));
+        DateTime endTime = DateTime.Parse(string.Format("{0}-{1} 23:59:59", date.ToString("yyyy-MM"), DateTime.DaysInMonth(date.Year, date.Month)));
         N47_Project_BLL projectBLL = new N47_Project_BLL();
         DataTable dt = projectBLL.GetDateProject(startTime, endTime);
         DataColumn notPlan = new DataColumn("p_notPlan");
