@@ -41,7 +41,8 @@ public class ProjectTests(SiteFixture site)
         Assert.Contains("当前客户不存在客户列表中", b.Submit(Dir + "N47_Project_Insert.aspx", "btnSubmit", ("txtp_name", "x"), ("txtp_customer", "某客户")));
 
         string id = AddProject(b, "画册" + tag, customer, ("ddlp_orderTakers", planner), ("txt_Dispatch", "2030-01-02 15"),
-            ("cbP_needPlanner", "on"), ("list_Planner", planner), ("cbP_needImageText", "on"), ("list_ImageText", writer + "," + planner));
+            ("cbP_needPlanner", "on"), ("list_Planner", planner), ("cbP_needImageText", "on"), ("list_ImageText", writer + "," + planner), ("txtp_design", "<p>烫金封面</p>"));
+        Assert.Equal("<p>烫金封面</p>", site.Sql("select p_design from N47_Project where p_id=@p", ("@p", Guid.Parse(id))));
         Assert.Equal(1, Convert.ToInt32(site.Sql("select count(*) from N47_Planner where pl_pid=@p", ("@p", Guid.Parse(id)))));
         Assert.Equal(2, Convert.ToInt32(site.Sql("select count(*) from N47_ImageText where it_pid=@p", ("@p", Guid.Parse(id)))));
 

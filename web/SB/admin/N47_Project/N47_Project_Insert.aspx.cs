@@ -184,6 +184,7 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
         n47_Project_Model.p_contact = contact;
         n47_Project_Model.p_address = address;
         n47_Project_Model.p_spe = spe;
+        n47_Project_Model.p_design = txtp_design.Text;
         n47_Project_Model.p_quantity = quantity2;
         n47_Project_Model.p_unitPrice = unitPrice;
         n47_Project_Model.p_unit = unit;
