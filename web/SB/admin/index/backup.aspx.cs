@@ -165,7 +165,7 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
                 Response.End();
             }
             Response.ContentType = "application/octet-stream";
-            Response.AppendHeader("Content-Length ", fi.Length.ToString());
+            Response.AppendHeader("Content-Length", fi.Length.ToString());
             Response.ContentEncoding = System.Text.Encoding.GetEncoding("utf-8");
             Response.AddHeader("Content-Disposition", string.Format("attachment;filename={0}", HttpUtility.UrlEncode(fileName)));
             Response.TransmitFile(filePath);
