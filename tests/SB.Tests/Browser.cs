@@ -31,6 +31,8 @@ public sealed class Browser
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url(path)));
 
+    public byte[] Bytes(string path) => client.GetAsync(Url(path)).Result.Content.ReadAsByteArrayAsync().Result;
+
     public JsonElement Json(string path, params (string, string)[] fields) => JsonDocument.Parse(Post(path, fields)).RootElement;
 
     public string Post(string path, params (string, string)[] fields) =>
