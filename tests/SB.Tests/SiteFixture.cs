@@ -66,7 +66,7 @@ public sealed class SiteFixture : IDisposable
     /// <summary>Runs a statement on the site's database (rows the pages cannot create).</summary>
     public object Sql(string sql, params (string, object)[] args)
     {
-        using var conn = new SqlConnection(SqlConnectionString);
+        using var conn = new SqlConnection(SqlConnectionString + "Pooling=false;");
         conn.Open();
         using var cmd = new SqlCommand(sql, conn);
         foreach (var (name, value) in args) cmd.Parameters.AddWithValue(name, value ?? DBNull.Value);

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -139,7 +138,6 @@ public class BackupTests(SiteFixture site)
 
         string id = Files(b, tag).Single().GetProperty("id").GetString();
         Assert.Equal("已还原数据库！", b.Json(Backup, ("restore", "1"), ("fileName", id)).GetProperty("data").GetString());
-        SqlConnection.ClearAllPools(); // the restore closed every connection to the database, this process's pooled ones too
         Assert.Equal(name, Name());
         b.Json(Backup, ("remove", "1"), ("fileName", id));
     }
