@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="N47_DeliveryNote_Delete.aspx.cs" Inherits="SB_admin_N47_DeliveryNote_N47_DeliveryNote_Delete" %>
