@@ -21,7 +21,7 @@
                 <td><input value="<%# Eval("dnd_quantity") %>" /></td><td><input value="<%# Eval("dnd_unitPrice") %>" /></td>
                 <td><a href="javascript:void(0)" onclick="Lines.remove(this)">删除</a></td></tr></ItemTemplate></asp:Repeater>
         </table>
-        <p><select id="project"></select></p>
+        <p><button type="button" id="project">添加项目</button></p>
         <asp:HiddenField ID="hfoption" runat="server" Value="[]" />
         <p><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /></p>
     </form>

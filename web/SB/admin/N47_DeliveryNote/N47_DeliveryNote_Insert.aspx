@@ -16,7 +16,7 @@
         <p>送货日期：<asp:TextBox ID="txtdn_date" runat="server" /></p>
         <p>备注：<asp:TextBox ID="txtdn_note" runat="server" /></p>
         <table id="lines" border="1" cellspacing="0" cellpadding="3"><tr><th>项目名称</th><th>规格</th><th>单位</th><th>数量</th><th>单价</th><th>操作</th></tr></table>
-        <p><select id="project"></select></p>
+        <p><button type="button" id="project">添加项目</button></p>
         <asp:HiddenField ID="hfoption" runat="server" Value="[]" />
         <p><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <asp:Button ID="btnClose" runat="server" Text="保存并关闭" OnClick="btnClose_Click" /></p>
     </form>

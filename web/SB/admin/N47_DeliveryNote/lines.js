@@ -1,15 +1,15 @@
-// The line items of a delivery note (Insert and Edit pages): a table (#lines) of projects picked from the project
-// Dataview (filtered by the chosen customer), each with spe, unit, number and price; on submit the rows are written
-// into the hidden field as the JSON array N47_DeliveryNote_BLL reads: [{id, index, spe, unit, number, price}].
+// The line items of a delivery note (Insert and Edit pages): a table (#lines) of projects picked in the project picker
+// N47_Project_Select.aspx (the chosen customer's projects, handed back to selectProjects), each with spe, unit, number
+// and price; on submit the rows are written into the hidden field as the JSON array N47_DeliveryNote_BLL reads:
+// [{id, index, spe, unit, number, price}].
 var Lines = {
     init: function (hfId, customerId) {
-        var customer = document.getElementById(customerId), select = document.getElementById('project');
-        customer.onchange = function () { Lines.load(select, customer.value); };
-        Lines.load(select, customer.value);
-        select.onchange = function () {
-            var p = select.options[select.selectedIndex].row;
-            if (p) Lines.add(p.id, p.p_name, p.p_spe, p.p_unit, p.p_quantity, p.p_unitPrice || '');
-            select.selectedIndex = 0;
+        var customer = document.getElementById(customerId);
+        document.getElementById('project').onclick = function () {
+            SB.open('../N47_Project/N47_Project_Select.aspx?customer=' + customer.value);
+        };
+        window.selectProjects = function (rows) {
+            rows.forEach(function (p) { Lines.add(p.id, p.p_name, p.p_spe, p.p_unit, p.p_quantity, p.p_unitPrice || ''); });
         };
         document.forms[0].addEventListener('submit', function () {
             var rows = document.querySelectorAll('#lines tr[data-id]');
@@ -18,12 +18,6 @@ var Lines = {
                 return { id: tr.getAttribute('data-id'), index: i + 1, spe: v[0].value, unit: v[1].value,
                     number: parseInt(v[2].value || 0, 10), price: parseFloat(v[3].value || 0) };
             }));
-        });
-    },
-    load: function (select, customer) {
-        SB.post('../N47_Project/N47_Project_Dataview.aspx', { page: 1, rows: 1000, p_customer: customer }, function (d) {
-            select.innerHTML = '<option value="">--添加项目--</option>';
-            d.rows.forEach(function (p) { select.appendChild(new Option(p.p_name, p.id)).row = p; });
         });
     },
     add: function (id, name, spe, unit, number, price) {

@@ -8,7 +8,8 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <p>项目：<asp:TextBox ID="txtProject" runat="server" /><asp:HiddenField ID="hfProject" runat="server" /></p>
+        <p>项目：<asp:TextBox ID="txtProject" runat="server" /><asp:HiddenField ID="hfProject" runat="server" />
+            <button type="button" onclick="SB.open('../N47_Project/N47_Project_Select_Single.aspx')">选择项目</button></p>
         <p>编号：<asp:TextBox ID="txtpf_number" runat="server" /></p>
         <p>制作名称：<asp:TextBox ID="txtpf_name" runat="server" /></p>
         <p>规格尺寸：<asp:TextBox ID="txtpf_size" runat="server" /></p>
@@ -27,8 +28,11 @@
         <p><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <asp:Button ID="btnClose" runat="server" Text="保存并关闭" OnClick="btnClose_Click" /></p>
     </form>
     <script>
-        var project = SB.picker('hfProject', '../N47_Project/N47_Project_Dataview.aspx', function (r) { return r.p_name; }, { page: 1, rows: 1000 });
-        document.getElementById('hfProject').onchange = function () { document.getElementById('txtProject').value = project.value ? project.options[project.selectedIndex].text : ''; };
+        // the project picker N47_Project_Select_Single hands the chosen project back here
+        function selectProject(row) {
+            document.getElementById('hfProject').value = row.id;
+            document.getElementById('txtProject').value = row.p_name;
+        }
     </script>
 </body>
 </html>
