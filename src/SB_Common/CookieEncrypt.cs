@@ -14,7 +14,6 @@ namespace SB_Common
         public static void SetEncryptedCookieValue(string key, string value)
         {
             HttpCookie cookie = new HttpCookie(key, EncryptString.Encrypt(value));
-            cookie.HttpOnly = true;
             HttpContext.Current.Response.Cookies.Set(cookie);
         }
 

@@ -45,20 +45,12 @@ namespace SB_Common
         /// </summary>
         public static string Decrypt(string value)
         {
-            return Decrypt(value, passKey);
-        }
-
-        /// <summary>
-        /// 用指定密钥解密
-        /// </summary>
-        public static string Decrypt(string value, string key)
-        {
             byte[] data = new byte[value.Length / 2];
             for (int i = 0; i < data.Length; i++)
             {
                 data[i] = Convert.ToByte(value.Substring(i * 2, 2), 16);
             }
-            using (ICryptoTransform transform = CreateProvider(key).CreateDecryptor())
+            using (ICryptoTransform transform = CreateProvider(passKey).CreateDecryptor())
             {
                 return Encoding.UTF8.GetString(transform.TransformFinalBlock(data, 0, data.Length));
             }

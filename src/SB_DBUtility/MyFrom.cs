@@ -35,14 +35,6 @@ namespace SB_DBUtility
         }
 
         /// <summary>
-        /// 主表
-        /// </summary>
-        public string MainTable
-        {
-            get { return mainTable; }
-        }
-
-        /// <summary>
         /// 只有连接部分
         /// </summary>
         public string ToJoin()

@@ -102,31 +102,20 @@ namespace SB_DBUtility
             {
                 param.ParameterName = name + i;
             }
-            string like = null;
-            switch (oper)
-            {
-                case OperType.Contains: like = "{0} like {1}"; param.Value = "%" + param.Value + "%"; break;
-                case OperType.NotContains: like = "{0} not like {1}"; param.Value = "%" + param.Value + "%"; break;
-                case OperType.StartContains: like = "{0} like {1}"; param.Value = param.Value + "%"; break;
-                case OperType.NotStartContains: like = "{0} not like {1}"; param.Value = param.Value + "%"; break;
-                case OperType.EndContains: like = "{0} like {1}"; param.Value = "%" + param.Value; break;
-                case OperType.NotEndContains: like = "{0} not like {1}"; param.Value = "%" + param.Value; break;
-            }
-            if (like != null && param.Size > 0)
-            {
-                param.Size += 2;
-            }
             string sql;
             switch (oper)
             {
-                case OperType.isNull: AddCondition(column + " is null", isOr, 0); return;
-                case OperType.isNotNull: AddCondition(column + " is not null", isOr, 0); return;
-                case OperType.NotEquals: sql = "{0} <> {1}"; break;
-                case OperType.GreaterThan: sql = "{0} > {1}"; break;
-                case OperType.LessThan: sql = "{0} < {1}"; break;
+                case OperType.Contains:
+                    sql = "{0} like {1}";
+                    param.Value = "%" + param.Value + "%";
+                    if (param.Size > 0)
+                    {
+                        param.Size += 2;
+                    }
+                    break;
                 case OperType.GreaterThanAndEquals: sql = "{0} >= {1}"; break;
                 case OperType.LessThanAndEquals: sql = "{0} <= {1}"; break;
-                default: sql = like ?? "{0} = {1}"; break;
+                default: sql = "{0} = {1}"; break;
             }
             parameters.Add(param);
             AddCondition(string.Format(sql, column, param.ParameterName), isOr, 0);

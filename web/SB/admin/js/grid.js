@@ -69,7 +69,7 @@ var SB = {
         return select;
     },
     grid: function (o) {
-        var el = document.getElementById(o.el), g = { page: 1, total: 0, rows: [] }, size = o.pageSize || 10;
+        var el = document.getElementById(o.el), g = { page: 1, total: 0, rows: [] }, size = 10;
         g.checked = function () {
             return Array.prototype.map.call(el.querySelectorAll('input.sb-check:checked'), function (c) { return c.value; });
         };
