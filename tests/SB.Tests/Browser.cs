@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -92,6 +94,23 @@ public sealed class Browser
             ("cbu_isLogin", "on"), ("cbu_isAdmin", admin ? "on" : null), ("ddlu_role", role.ToString()));
         var rows = b.Json("SB/admin/N47_User/N47_User_Dataview.aspx", ("page", "1"), ("rows", "10"), ("u_user", login)).GetProperty("rows");
         return rows.EnumerateArray().Single(r => r.GetProperty("u_user").GetString() == login).GetProperty("id").GetString();
+    }
+
+    /// <summary>Runs a page the site answered for path in headless Chromium (scripts from the site, alerts answered) and
+    /// returns the document as its scripts left it.</summary>
+    public string Render(string path, string html)
+    {
+        string dir = Directory.CreateTempSubdirectory("sb-chromium").FullName, file = Path.Combine(dir, "page.html");
+        File.WriteAllText(file, html.Replace("<head>", "<head><base href=\"" + Url(path) + "\" /><script>window.alert = function () { };</script>"));
+        var start = new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu --disable-background-networking --disable-component-update "
+            + "--disable-sync --no-first-run --user-data-dir=" + dir + "/profile --dump-dom file://" + file) { RedirectStandardOutput = true, RedirectStandardError = true };
+        using var chromium = Process.Start(start);
+        chromium.ErrorDataReceived += (_, _) => { };
+        chromium.BeginErrorReadLine();
+        string dom = chromium.StandardOutput.ReadToEnd();
+        chromium.WaitForExit();
+        Directory.Delete(dir, true);
+        return dom;
     }
 
     string Url(string path) => path.StartsWith("http") ? path : baseUrl + path;

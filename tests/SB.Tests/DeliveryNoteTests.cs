@@ -63,8 +63,13 @@ public class DeliveryNoteTests(SiteFixture site)
         Assert.Contains("叁拾柒元整", print);
         Assert.Contains("印务部", print);
 
-        string tooLong = b.Submit(Dir + "N47_DeliveryNote_Insert.aspx", "btnSubmit", ("ddldn_customer", c), ("txtdn_address", new string('址', 101)));
+        string tooLong = b.Submit(Dir + "N47_DeliveryNote_Insert.aspx", "btnSubmit", ("ddldn_customer", c), ("txtdn_address", new string('址', 101)),
+            ("hfoption", Lines((p1, "A4", 2, 3.5m), (p2, "A2", 3, 10m))));
         Assert.Contains("地址最多只能填写100个字符！当前101字符", tooLong);
+        // the refused page still shows the lines the user picked, so that the corrected save keeps them
+        string dom = b.Render(Dir + "N47_DeliveryNote_Insert.aspx", tooLong);
+        Assert.Contains("<tr data-id=\"" + p1 + "\">", dom);
+        Assert.Contains("<tr data-id=\"" + p2 + "\">", dom);
         string badLine = b.Submit(Dir + "N47_DeliveryNote_Insert.aspx", "btnSubmit", ("ddldn_customer", c), ("hfoption", "[{\"id\":\"" + p1 + "\",\"index\":1,\"spe\":\"\",\"unit\":\"\",\"number\":\"x\",\"price\":1}]"));
         Assert.Contains("错误！保存失败", badLine);
     }
@@ -79,6 +84,9 @@ public class DeliveryNoteTests(SiteFixture site)
         Assert.Contains("data-id=\"" + p1 + "\"", form);
         Assert.Contains("海报" + tag, form);
 
+        string refused = b.Submit(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, "btnSubmit", ("txtdn_note", new string('注', 51)), ("hfoption", Lines((p2, "A2", 4, 2.25m))));
+        Assert.Contains("备注最多只能填写50个字符！当前51字符", refused);
+        Assert.DoesNotContain("<tr data-id=\"" + p1 + "\">", b.Render(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, refused));
         string html = b.Submit(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, "btnSubmit", ("txtdn_note", "改为一行"), ("hfoption", Lines((p2, "A2", 4, 2.25m))));
         Assert.Contains("window.close();window.opener.reload();", html);
         Assert.Equal("改为一行", b.Json(Dataview, ("page", "1"), ("rows", "10"), ("dn_id", id)).GetProperty("rows")[0].GetProperty("dn_note").GetString());
