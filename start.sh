@@ -35,6 +35,7 @@ error_log $DATA/run/nginx.err;
 events { worker_connections 256; }
 http {
     access_log off;
+    charset utf-8;
     client_max_body_size 50m;
     client_body_temp_path $DATA/run/nginx_body;
     fastcgi_temp_path $DATA/run/nginx_fastcgi;

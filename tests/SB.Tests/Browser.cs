@@ -16,6 +16,7 @@ public sealed class Browser
     readonly HttpClient client;
     readonly string baseUrl;
     public HttpStatusCode Status { get; private set; }
+    public string CharSet { get; private set; }
 
     public Browser(SiteFixture site)
     {
@@ -125,6 +126,7 @@ public sealed class Browser
     {
         var response = client.SendAsync(request).Result;
         Status = response.StatusCode;
+        CharSet = response.Content.Headers.ContentType?.CharSet;
         return response.Content.ReadAsStringAsync().Result;
     }
 }

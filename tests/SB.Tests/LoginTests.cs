@@ -23,8 +23,10 @@ public class LoginTests(SiteFixture site)
     [Fact]
     public void A_page_reached_without_login_sends_the_visitor_to_the_login_page()
     {
-        string html = new Browser(site).Get("SB/admin/N47_Customer.aspx");
+        var b = new Browser(site);
+        string html = b.Get("SB/admin/N47_Customer.aspx");
         Assert.Contains("你还未登录或登录已超时！！", html);
+        Assert.Equal("utf-8", b.CharSet); // the script answer has no <meta charset>: without it the browser guesses windows-1252
         Assert.Contains("/SB/login/SysLogin.aspx", html);
     }
 

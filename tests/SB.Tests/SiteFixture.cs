@@ -33,24 +33,32 @@ public sealed class SiteFixture : IDisposable
         start.Environment["SB_HTTP_PORT"] = http.ToString();
         start.Environment["SB_FCGI_PORT"] = FreePort().ToString();
         process = Process.Start(start);
-        process.ErrorDataReceived += (_, _) => { };
-        process.BeginErrorReadLine();
-        string line;
-        while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Login: ")) { }
-        if (line == null) throw new InvalidOperationException("start.sh ended: " + File.ReadAllText(Path.Combine(data, "run", "sqlserver.log")));
-        BaseUrl = $"http://127.0.0.1:{http}/";
-        string config = File.ReadAllText(Path.Combine(Root, "web", "web.config"));
-        SqlConnectionString = Regex.Match(config, "name=\"SB_ConnectionString\" connectionString=\"([^\"]*)\"").Groups[1].Value;
-        // the first request compiles the pages: wait until the login page answers
-        using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(120) };
-        for (int i = 0; ; i++)
+        try
         {
-            try
+            process.ErrorDataReceived += (_, _) => { };
+            process.BeginErrorReadLine();
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("Login: ")) { }
+            if (line == null) throw new InvalidOperationException("start.sh ended: " + File.ReadAllText(Path.Combine(data, "run", "sqlserver.log")));
+            BaseUrl = $"http://127.0.0.1:{http}/";
+            string config = File.ReadAllText(Path.Combine(Root, "web", "web.config"));
+            SqlConnectionString = Regex.Match(config, "name=\"SB_ConnectionString\" connectionString=\"([^\"]*)\"").Groups[1].Value;
+            // the first request compiles the pages: wait until the login page answers
+            using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(120) };
+            for (int i = 0; ; i++)
             {
-                if (client.GetAsync(BaseUrl + "SB/login/SysLogin.aspx").Result.StatusCode == HttpStatusCode.OK) break;
+                try
+                {
+                    if (client.GetAsync(BaseUrl + "SB/login/SysLogin.aspx").Result.StatusCode == HttpStatusCode.OK) break;
+                }
+                catch (AggregateException) when (i < 60) { }
+                Thread.Sleep(1000);
             }
-            catch (AggregateException) when (i < 60) { }
-            Thread.Sleep(1000);
+        }
+        catch
+        {
+            Dispose(); // xunit does not dispose a fixture whose constructor throws: stop what start.sh started
+            throw;
         }
     }
 
