@@ -86,7 +86,9 @@ public class DeliveryNoteTests(SiteFixture site)
 
         string refused = b.Submit(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, "btnSubmit", ("txtdn_note", new string('注', 51)), ("hfoption", Lines((p2, "A2", 4, 2.25m))));
         Assert.Contains("备注最多只能填写50个字符！当前51字符", refused);
-        Assert.DoesNotContain("<tr data-id=\"" + p1 + "\">", b.Render(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, refused));
+        string dom = b.Render(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, refused);
+        Assert.DoesNotContain("<tr data-id=\"" + p1 + "\">", dom);
+        Assert.Contains("<tr data-id=\"" + p2 + "\">", dom);
         string html = b.Submit(Dir + "N47_DeliveryNote_Edit.aspx?id=" + id, "btnSubmit", ("txtdn_note", "改为一行"), ("hfoption", Lines((p2, "A2", 4, 2.25m))));
         Assert.Contains("window.close();window.opener.reload();", html);
         Assert.Equal("改为一行", b.Json(Dataview, ("page", "1"), ("rows", "10"), ("dn_id", id)).GetProperty("rows")[0].GetProperty("dn_note").GetString());
