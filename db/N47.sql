@@ -4,7 +4,7 @@
 -- stored as NULL. Only a note's lines (N47_DeliveryNoteDetails.dnd_dnid) cascade on delete; every
 -- other foreign key blocks deleting a row that is still referenced.
 -- The last batch adds the built-in administrator (u_id 9362790c-724c-440c-815d-68004aab9fa6,
--- u_isAdmin 1): login admin, password admin (u_pass = EncryptString.Encrypt("admin", EncryptString.passKey)).
+-- u_isAdmin 1): login admin, password admin (u_pass = EncryptString.HashPassword("admin"), a salted hash).
 -- Change both on the change-password page (web/SB/admin/index/UpdatePassword.aspx) after the first login.
 USE [Online_Mivinex]
 GO
@@ -253,5 +253,5 @@ CREATE TABLE [dbo].[N47_DeliveryNoteDetails] (
 )
 GO
 INSERT INTO [dbo].[N47_User] ([u_id], [u_name], [u_sex], [u_user], [u_pass], [u_isLogin], [u_isAdmin], [u_cdate], [u_role], [u_pys], [u_note])
-VALUES ('9362790c-724c-440c-815d-68004aab9fa6', N'管理员', N'男', N'admin', N'A21389763610655F', 1, 1, '2026-01-01 00:00:00', 0, N'gly', N'')
+VALUES ('9362790c-724c-440c-815d-68004aab9fa6', N'管理员', N'男', N'admin', N'x7LqG/OcM/bUa578nH5GXjKaM27VyqwRNPwjS6X2U4vsfQ7U6ooBdtId+cbeGHEV', 1, 1, '2026-01-01 00:00:00', 0, N'gly', N'')
 GO

@@ -39,8 +39,8 @@ namespace SB_BLL
         /// </summary>
         public bool Add(N47_User_Model model)
         {
-            //对密码进行加密
-            model.u_pass = EncryptString.Encrypt(model.u_pass, EncryptString.passKey);
+            //对密码进行加盐哈希
+            model.u_pass = EncryptString.HashPassword(model.u_pass);
 
             return service.Add(model, null);
         }
@@ -294,16 +294,15 @@ namespace SB_BLL
         public N47_User_Model Login(string username, string password)
         {
             DataTable dt = service.GetWhereData(
-               string.Format("{0} = @{0} AND {1}=@{1}",
-               N47_User_DAL.u_user,
-               N47_User_DAL.u_pass),
-               GetParam(N47_User_DAL.u_user, username),
-               //注意这里对密码进行的加密
-               GetParam(N47_User_DAL.u_pass, EncryptString.Encrypt(password, EncryptString.passKey)));
+               string.Format("{0} = @{0}",
+               N47_User_DAL.u_user),
+               GetParam(N47_User_DAL.u_user, username));
 
-            if (dt.Rows.Count > 0)
+            //注意这里对密码进行的哈希校验
+            foreach (DataRow row in dt.Rows)
             {
-                return DataRowToModel(dt.Rows[0]);
+                if (EncryptString.VerifyPassword(password, row[N47_User_DAL.u_pass].ToString()))
+                    return DataRowToModel(row);
             }
 
             return null;
@@ -329,8 +328,8 @@ namespace SB_BLL
         /// </summary>
         public bool CreateDefualtAdmin(string userName, string password)
         {
-            //对密码进行加密
-            return service.UpdateSystemAdmin(userName, EncryptString.Encrypt(password, EncryptString.passKey));
+            //对密码进行加盐哈希
+            return service.UpdateSystemAdmin(userName, EncryptString.HashPassword(password));
         }
 
     }

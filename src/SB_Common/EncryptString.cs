@@ -1,21 +1,23 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
+using System.Web.Security;
 
 namespace SB_Common
 {
     /// <summary>
-    /// 字符串加密解密（DES，相同输入得到相同结果；结果为十六进制字符串，可直接放在地址参数中）。
+    /// 字符串加密解密（ASP.NET机器密钥：加密并签名，密钥由系统生成、不在代码中，相同输入每次结果不同；
+    /// 结果为十六进制字符串，可直接放在地址参数中）；密码只保存加盐哈希。
     /// </summary>
     public static class EncryptString
     {
         /// <summary>
-        /// 系统默认密钥
+        /// 系统默认用途（与机器密钥一起决定结果，本身不是密钥）
         /// </summary>
         public static string passKey = "SB_N47@Key";
 
         /// <summary>
-        /// 用默认密钥加密
+        /// 用默认用途加密
         /// </summary>
         public static string Encrypt(string value)
         {
@@ -23,25 +25,22 @@ namespace SB_Common
         }
 
         /// <summary>
-        /// 用指定密钥加密
+        /// 用指定用途加密
         /// </summary>
         public static string Encrypt(string value, string key)
         {
-            using (ICryptoTransform transform = CreateProvider(key).CreateEncryptor())
+            byte[] data = Encoding.UTF8.GetBytes(value ?? string.Empty);
+            byte[] result = MachineKey.Protect(data, key);
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in result)
             {
-                byte[] data = Encoding.UTF8.GetBytes(value ?? string.Empty);
-                byte[] result = transform.TransformFinalBlock(data, 0, data.Length);
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in result)
-                {
-                    sb.Append(b.ToString("X2"));
-                }
-                return sb.ToString();
+                sb.Append(b.ToString("X2"));
             }
+            return sb.ToString();
         }
 
         /// <summary>
-        /// 用默认密钥解密
+        /// 用默认用途解密
         /// </summary>
         public static string Decrypt(string value)
         {
@@ -50,23 +49,45 @@ namespace SB_Common
             {
                 data[i] = Convert.ToByte(value.Substring(i * 2, 2), 16);
             }
-            using (ICryptoTransform transform = CreateProvider(passKey).CreateDecryptor())
+            return Encoding.UTF8.GetString(MachineKey.Unprotect(data, passKey));
+        }
+
+        /// <summary>
+        /// 密码的加盐哈希（PBKDF2-SHA256，10000次，随机盐），结果为Base64字符串
+        /// </summary>
+        public static string HashPassword(string password)
+        {
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, 16, 10000, HashAlgorithmName.SHA256))
             {
-                return Encoding.UTF8.GetString(transform.TransformFinalBlock(data, 0, data.Length));
+                byte[] result = new byte[48];
+                Array.Copy(pbkdf2.Salt, result, 16);
+                Array.Copy(pbkdf2.GetBytes(32), 0, result, 16, 32);
+                return Convert.ToBase64String(result);
             }
         }
 
-        private static DES CreateProvider(string key)
+        /// <summary>
+        /// 校验密码与HashPassword保存的哈希是否一致
+        /// </summary>
+        public static bool VerifyPassword(string password, string hash)
         {
-            byte[] hash;
-            using (MD5 md5 = MD5.Create())
+            byte[] stored = Convert.FromBase64String(hash);
+            if (stored.Length != 48)
             {
-                hash = md5.ComputeHash(Encoding.UTF8.GetBytes(key));
+                return false;
             }
-            DES des = DES.Create();
-            des.Key = new byte[] { hash[0], hash[1], hash[2], hash[3], hash[4], hash[5], hash[6], hash[7] };
-            des.IV = new byte[] { hash[8], hash[9], hash[10], hash[11], hash[12], hash[13], hash[14], hash[15] };
-            return des;
+            byte[] salt = new byte[16];
+            Array.Copy(stored, salt, 16);
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, salt, 10000, HashAlgorithmName.SHA256))
+            {
+                byte[] computed = pbkdf2.GetBytes(32);
+                int diff = 0;
+                for (int i = 0; i < 32; i++)
+                {
+                    diff |= computed[i] ^ stored[16 + i];
+                }
+                return diff == 0;
+            }
         }
     }
 }

@@ -89,6 +89,10 @@ public class UserTests(SiteFixture site)
         Assert.Contains("N47_WorkProjects.aspx", menu);
         Assert.DoesNotContain("N47_User.aspx", menu);
         Assert.DoesNotContain("backup.aspx", menu);
+        // the password is kept as a salted hash: the same password is stored differently for another user
+        string other = "biz" + Guid.NewGuid().ToString("N")[..6];
+        Browser.AddUser(site, other, role: 1);
+        Assert.NotEqual(site.Sql("select u_pass from N47_User where u_user=@u", ("@u", login)), site.Sql("select u_pass from N47_User where u_user=@u", ("@u", other)));
     }
 
     [Fact]

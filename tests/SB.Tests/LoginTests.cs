@@ -42,7 +42,7 @@ public class LoginTests(SiteFixture site)
     public void Change_password_then_log_in_with_the_new_name_and_password()
     {
         site.Sql("INSERT INTO N47_User (u_id, u_name, u_user, u_pass, u_isLogin, u_isAdmin, u_role) VALUES (@id, N'张三', N'pwduser', @pass, 1, 0, 0)",
-            ("@id", System.Guid.NewGuid()), ("@pass", "A21389763610655F"));
+            ("@id", System.Guid.NewGuid()), ("@pass", "x7LqG/OcM/bUa578nH5GXjKaM27VyqwRNPwjS6X2U4vsfQ7U6ooBdtId+cbeGHEV"));
         var b = Browser.LoggedIn(site, "pwduser", "admin");
         var wrong = b.Json("SB/admin/index/UpdatePassword.aspx", ("oldName", "pwduser"), ("oldPassword", "bad"), ("newName", "pwduser2"), ("newPassword", "x1"), ("newPasswordTow", "x1"));
         Assert.Equal(-1, wrong.GetProperty("state").GetInt32());

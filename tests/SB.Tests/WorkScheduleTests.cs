@@ -116,6 +116,7 @@ public class BackupTests(SiteFixture site)
         var file = Files(b, tag).Single();
         Assert.Equal(tag + "月末.bak", file.GetProperty("f_name").GetString());
         string id = file.GetProperty("id").GetString();
+        Assert.NotEqual(id, Files(b, tag).Single().GetProperty("id").GetString()); // ids are encrypted with a fresh IV each time
         Assert.Equal(File.ReadAllBytes(Path.Combine(Dir, tag + "月末.bak")), b.Bytes(Backup + "?down=1&fileName=" + id));
 
         Assert.Equal(1, b.Json(Backup, ("remove", "1"), ("fileName", id)).GetProperty("state").GetInt32());

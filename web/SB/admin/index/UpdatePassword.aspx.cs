@@ -44,7 +44,7 @@ public partial class admin_index_UpdatePassword : System.Web.UI.Page
 
                 //更新管理员密码
                 model.u_user = newName.ToString();
-                model.u_pass = EncryptString.Encrypt(newPassword.ToString(), EncryptString.passKey);
+                model.u_pass = EncryptString.HashPassword(newPassword.ToString());
                 bool reVal = bll.Update(model);
                 if (reVal)
                 {
