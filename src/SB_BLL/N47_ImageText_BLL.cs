@@ -69,7 +69,7 @@ namespace SB_BLL
 
         public bool isExistNotComplete(Guid pid)
         {
-            return ! service.isExist(string.Format("{0} = @{0} AND {1}=@{1}", N47_ImageText_DAL.it_pid,N47_ImageText_DAL.it_complete), 
+            return service.isExist(string.Format("{0} = @{0} AND {1}=@{1}", N47_ImageText_DAL.it_pid,N47_ImageText_DAL.it_complete), 
                 service.GetParam(N47_ImageText_DAL.it_pid, pid),service.GetParam(N47_ImageText_DAL.it_complete, false));
         }
 

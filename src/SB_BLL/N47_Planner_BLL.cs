@@ -201,9 +201,9 @@ namespace SB_BLL
             string strWhere = string.Format("{0} = @{0} AND {1}=@{1}", N47_Planner_DAL.pl_pid, N47_Planner_DAL.pl_complete);
             if(service.isExist(strWhere,new SqlParameter[]{GetParam(N47_Planner_DAL.pl_pid,pid),GetParam(N47_Planner_DAL.pl_complete,false)}))           //如果结果为ture
             {
-                return false;
+                return true;
             }
-            return true;
+            return false;
         }
 	}
 }

@@ -182,7 +182,7 @@ namespace SB_BLL
 
         public bool isExistNotComplete(Guid pid)
         {
-            if (!service.isExist(string.Format("{0} = @{0} AND {1}=@{1}", N47_Servicer_DAL.s_pid,N47_Servicer_DAL.s_complete),
+            if (service.isExist(string.Format("{0} = @{0} AND {1}=@{1}", N47_Servicer_DAL.s_pid,N47_Servicer_DAL.s_complete),
                 service.GetParam(N47_Servicer_DAL.s_pid, pid),service.GetParam(N47_Servicer_DAL.s_complete,false)))
             {
                 return true;

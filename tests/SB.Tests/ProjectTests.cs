@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SB.Tests;
@@ -143,18 +144,21 @@ public class ProjectTests(SiteFixture site)
     public void The_job_ticket_shows_the_project_and_its_logo_can_be_replaced()
     {
         var b = Browser.LoggedIn(site);
-        string tag = Tag(), customer = AddCustomer(b, "工单客户" + tag);
-        string id = AddProject(b, "台历" + tag, customer, ("txtp_linkman", "王五"), ("txt_Program", "2030-03-04 09"));
+        string tag = Tag(), customer = AddCustomer(b, "工单客户" + tag), staff = Browser.AddUser(site, "tk" + tag);
+        string id = AddProject(b, "台历" + tag, customer, ("txtp_linkman", "王五"), ("txt_Program", "2030-03-04 09"),
+            ("cbP_needImageText", "on"), ("list_ImageText", staff), ("cbP_needPlanner", "on"), ("list_Planner", staff));
         string ticket = b.Get(Dir + "N47_Project_Print.aspx?pid=" + id);
         foreach (string s in new[] { "台历" + tag, "工单客户" + tag, "王五", "2030-03-04 09", "A4" }) Assert.Contains(s, ticket);
         Assert.Contains("type=\"file\"", ticket);
+        // 未完成: ticked for the roles whose records are not complete yet (image-text, design), not for roles without any
+        foreach (var (box, open) in new[] { ("cbTw", true), ("cbsj", true), ("cbsy", false), ("cbyw", false) })
+            Assert.Equal(open, Regex.IsMatch(ticket, "id=\"" + box + "\"[^>]*checked"));
 
         byte[] gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
         Assert.Contains("请上传.gif类型图片！", b.Upload(Dir + "N47_Project_Print.aspx?pid=" + id, "btnUpload", "FileUpload", "logo.png", gif));
         b.Upload(Dir + "N47_Project_Print.aspx?pid=" + id, "btnUpload", "FileUpload", "logo.gif", gif);
         Assert.Equal("GIF89a", b.Get("CALDATO/admin/N47_Project/logo.gif")[..6]);
 
-        Browser.AddUser(site, "tk" + tag);
         var st = Browser.LoggedIn(site, "tk" + tag, "pw");
         Assert.DoesNotContain("type=\"file\"", st.Get(Dir + "N47_Project_Print.aspx?pid=" + id));
     }

@@ -16,7 +16,7 @@
             <tr><th>方案稿</th><td><asp:Literal ID="litFangAnGao" runat="server" /></td><th>制作稿</th><td><asp:Literal ID="litZhiZuoGao" runat="server" /></td><th>全完成</th><td><asp:Literal ID="litQuanWanCheng" runat="server" /></td></tr>
             <tr><th>规格</th><td><asp:Literal ID="litp_spe" runat="server" /></td><th>数量</th><td><asp:Literal ID="litp_quantity" runat="server" /></td><th>材料</th><td><asp:Literal ID="litp_material" runat="server" /></td></tr>
             <tr><th>其他工艺</th><td><asp:Literal ID="litp_technology" runat="server" /></td><th>备注</th><td colspan="3"><asp:Literal ID="litp_note" runat="server" /></td></tr>
-            <tr><th>完成</th><td colspan="5"><asp:CheckBox ID="cbTw" runat="server" Text="图文" Enabled="false" /> <asp:CheckBox ID="cbsy" runat="server" Text="摄影" Enabled="false" />
+            <tr><th>未完成</th><td colspan="5"><asp:CheckBox ID="cbTw" runat="server" Text="图文" Enabled="false" /> <asp:CheckBox ID="cbsy" runat="server" Text="摄影" Enabled="false" />
                 <asp:CheckBox ID="cbsj" runat="server" Text="设计" Enabled="false" /> <asp:CheckBox ID="cbyw" runat="server" Text="业务" Enabled="false" /></td></tr>
         </table>
         <h3>工作日志</h3>
