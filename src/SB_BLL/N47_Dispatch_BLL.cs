@@ -153,8 +153,8 @@ namespace SB_BLL
 
         public N47_Dispatch_Model GetProjectDispatch(Guid p_id,Guid p_userid,SqlTransaction tran)
         {
-            DataTable dt = service.GetWhereData(tran, string.Format("{0}=@{0} AND {1}=@{1}", N47_Dispatch_DAL.d_pid, N47_Dispatch_DAL.d_id),string.Empty,
-                service.GetParam(N47_Dispatch_DAL.d_pid, p_id), service.GetParam(N47_Dispatch_DAL.d_id, p_userid));
+            DataTable dt = service.GetWhereData(tran, string.Format("{0}=@{0} AND {1}=@{1}", N47_Dispatch_DAL.d_pid, N47_Dispatch_DAL.d_uid),string.Empty,
+                service.GetParam(N47_Dispatch_DAL.d_pid, p_id), service.GetParam(N47_Dispatch_DAL.d_uid, p_userid));
 
             if (dt.Rows.Count > 0)
                 return DataRowToModel(dt.Rows[0]);
