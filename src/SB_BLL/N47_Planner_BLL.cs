@@ -112,6 +112,10 @@ namespace SB_BLL
 						model.pl_complete = false;
 					}
 				}
+				if(row["pl_completeDate"].ToString()!= string.Empty)
+				{
+					model.pl_completeDate = DateTime.Parse(row["pl_completeDate"].ToString());
+				}
 
 				return model;
 			}

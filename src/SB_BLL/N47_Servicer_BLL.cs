@@ -113,6 +113,10 @@ namespace SB_BLL
                         model.s_complete = false;
                     }
                 }
+                if (row["s_completeDate"].ToString() != string.Empty)
+                {
+                    model.s_completeDate = DateTime.Parse(row["s_completeDate"].ToString());
+                }
                 return model;
             }
             return null;

@@ -117,6 +117,8 @@ public class WorkRecordTests(SiteFixture site)
         {
             Assert.True(date.Minute == 0 && date.Second == 0 && (DateTime.Now - date).TotalMinutes < 65, date.ToString());
             Assert.IsType<DateTime>(Column(x, id, x + "_completeDate"));
+            b.Submit(Page(x, "Edit") + "?id=" + id, "btnSubmit", x == "pr" ? ("txtpr_number", "1") : ("unused", ""), ("txt" + x + "_note", "完成后改备注"));
+            Assert.IsType<DateTime>(Column(x, id, x + "_completeDate")); // an edit keeps the completion date
         }
         else Assert.Equal(before, date);
 
