@@ -45,6 +45,10 @@ public class CustomerTests(SiteFixture site)
         Assert.Equal(name + "改", row.GetProperty("c_name").GetString());
         Assert.Equal("深圳市南山区", row.GetProperty("c_address").GetString());
         Assert.Equal("无效参数！", b.Get("SB/admin/N47_Customer/N47_Customer_Edit.aspx"));
+
+        string login = "ce" + Guid.NewGuid().ToString("N")[..6];
+        Browser.AddUser(site, login, role: 1); // the list gives a role-1 user no 编辑: the page refuses them too
+        Assert.Equal("你无权访问该页面！", Browser.LoggedIn(site, login, "pw").Get("SB/admin/N47_Customer/N47_Customer_Edit.aspx?id=" + id));
     }
 
     [Fact]

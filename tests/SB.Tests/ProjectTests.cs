@@ -195,6 +195,7 @@ public class ProjectTests(SiteFixture site)
         string plain = AddProject(b, "单页" + tag, customer);
         string staffed = AddProject(b, "手册" + tag, customer, ("cbP_needPlanner", "on"), ("list_Planner", u));
 
+        Assert.Equal("你无权访问该页面！", Browser.LoggedIn(site, "dl" + tag, "pw").Post(Dir + "N47_Project_Delete.aspx", ("deleteKey", plain))); // admins only
         Assert.Equal("已删除该项!", b.Json(Dir + "N47_Project_Delete.aspx", ("deleteKey", plain)).GetProperty("data").GetString());
         Assert.Equal(" 删除操作失败！是否存在关联信息！", b.Json(Dir + "N47_Project_Delete.aspx", ("deleteKey", staffed)).GetProperty("data").GetString());
         Assert.Equal(staffed, Rows(b, ("p_name", tag)).Single().GetProperty("id").GetString());

@@ -58,8 +58,15 @@ public class WorkScheduleTests(SiteFixture site)
         Assert.Equal("员工" + login, row.GetProperty("ws_uid").GetString());
         Assert.StartsWith("2024/5/8", row.GetProperty("ws_date").GetString());
 
+        // another user's entry is the administrator's to change, and deleting is for administrators only
+        admin.Submit(Insert + "?pid=" + pid, "btnClose", ("ddlws_uid", "9362790c-724c-440c-815d-68004aab9fa6"), ("txtws_date", "2024-05-09"), ("txtws_content", "管理员计划"));
+        string others = admin.Json(Dataview, ("page", "1"), ("rows", "10"), ("ws_pid", pid)).GetProperty("rows").EnumerateArray()
+            .Single(r => r.GetProperty("ws_content").GetString() == "管理员计划").GetProperty("id").GetString();
+        Assert.Contains("你无权修改其他人的计划！", user.Submit("SB/admin/N47_WorkSchedule/N47_WorkSchedule_Edit.aspx?id=" + others, "btnSubmit", ("txtws_content", "改别人的")));
+        Assert.Equal("你无权访问该页面！", user.Post("SB/admin/N47_WorkSchedule/N47_WorkSchedule_Delete.aspx", ("deleteKey", id)));
+
         Assert.Equal("已删除该项!", admin.Json("SB/admin/N47_WorkSchedule/N47_WorkSchedule_Delete.aspx", ("deleteKey", id)).GetProperty("data").GetString());
-        Assert.Equal(1, admin.Json(Dataview, ("page", "1"), ("rows", "10"), ("ws_pid", pid)).GetProperty("total").GetInt32());
+        Assert.Equal(2, admin.Json(Dataview, ("page", "1"), ("rows", "10"), ("ws_pid", pid)).GetProperty("total").GetInt32());
     }
 }
 
@@ -158,6 +165,13 @@ public class BackupTests(SiteFixture site)
 
         html = b.Upload("SB/admin/index/restoreDatabase.aspx", "Button1", "InputFile", "other" + tag + ".txt", content);
         Assert.Contains("[.txt]扩展名无效，必须是.bak的文件！", html);
+        Assert.Empty(Files(b, tag));
+
+        string login = "bk" + tag; // backups are for administrators only
+        Browser.AddUser(site, login, role: 1);
+        var staff = Browser.LoggedIn(site, login, "pw");
+        Assert.Equal("你无权访问该页面！", staff.Upload("SB/admin/index/restoreDatabase.aspx", "Button1", "InputFile", "Local" + tag + ".bak", content));
+        Assert.Equal("你无权访问该页面！", staff.Post(Backup, ("showData", "1")));
         Assert.Empty(Files(b, tag));
     }
 }

@@ -12,6 +12,12 @@ protected void Page_Load(object sender, EventArgs e)
 {
     
 N47_User_BLL.AdminNotLoginBack(); // 检测是否登陆
+N47_User_Model user = new N47_User_BLL().GetModel(new System.Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+if (!user.u_isAdmin && user.u_role == (int)N47_User_Role.SYS)
+{
+    Response.Write("你无权访问该页面！");
+    Response.End();
+}
 if(!IsPostBack)
 {
 if(Request["id"] != null)

@@ -9,6 +9,11 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Delete : System.
     protected void Page_Load(object sender, EventArgs e)
     {
         SB_BLL.N47_User_BLL.AdminNotLoginBack();
+        if (!new SB_BLL.N47_User_BLL().GetModel(new Guid(SB_BLL.N47_User_BLL.getUser(SB_BLL.N47_User_BLL.Admin))).u_isAdmin)
+        {
+            Response.Write("你无权访问该页面！");
+            Response.End();
+        }
 
         if (Request["deleteKey"] != null)
         {

@@ -56,6 +56,9 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Edit : System.We
         //验证通过
         SB_BLL.N47_WorkSchedule_BLL bll = new SB_BLL.N47_WorkSchedule_BLL();
         SB_Model.N47_WorkSchedule_Model model = bll.GetModel(new Guid(ViewState["key"].ToString()));
+        //只有管理员可以修改其他人的计划
+        SB_Model.N47_User_Model user = new SB_BLL.N47_User_BLL().GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+        if (!user.u_isAdmin && model.ws_uid != user.u_id) { MessageBox.Show(this.Page, "你无权修改其他人的计划！"); return; }
         model.ws_uid = uid;
         model.ws_date = date;
         model.ws_content = content;

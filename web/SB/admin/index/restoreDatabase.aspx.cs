@@ -12,6 +12,11 @@ public partial class SB_admin_index_restoreDatabase : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         N47_User_BLL.AdminNotLoginBack();
+        if (!new N47_User_BLL().GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin))).u_isAdmin)
+        {
+            Response.Write("你无权访问该页面！");
+            Response.End();
+        }
     }
 
     private string SaveDirName = "~/CALDATO/admin/index/databaseBak/";
