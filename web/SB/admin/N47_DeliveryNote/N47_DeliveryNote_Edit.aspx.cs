@@ -73,7 +73,8 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Edit : System.We
         Guid _dn_customer = (this.ddldn_customer.Text.Trim()==string.Empty)?Guid.Empty: new Guid(this.ddldn_customer.Text.Trim()); 
         string _dn_address = PageValidate.InputText(txtdn_address.Text, 100);
         string _dn_delivery = PageValidate.InputText(txtdn_delivery.Text, 50);
-        DateTime _dn_date = DateTime.Parse(txtdn_date.Text);
+        DateTime _dn_date;
+        if (!DateTime.TryParse(txtdn_date.Text, out _dn_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
        
         string _dn_note = PageValidate.InputText(txtdn_note.Text, 50);
 

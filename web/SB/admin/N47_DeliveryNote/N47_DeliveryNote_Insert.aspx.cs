@@ -18,7 +18,7 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Insert : System.
         N47_User_BLL.AdminNotLoginBack();//判断是否登录
         if (!IsPostBack)
         {
-            txtdn_number.Text= DateTime.Now.ToString("yyMMddhhmmss"+ string.Format("{0}",DateTime.Now.Millisecond));
+            txtdn_number.Text= DateTime.Now.ToString("yyMMddHHmmssfff");
             txtdn_date.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
 
@@ -80,7 +80,8 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Insert : System.
         Guid _dn_customer = (this.ddldn_customer.Text.Trim() == string.Empty) ? Guid.Empty : new Guid(this.ddldn_customer.Text.Trim());
         string _dn_address = PageValidate.InputText(txtdn_address.Text, 100);
         string _dn_delivery = PageValidate.InputText(txtdn_delivery.Text, 50);
-        DateTime _dn_date = DateTime.Parse(txtdn_date.Text);
+        DateTime _dn_date;
+        if (!DateTime.TryParse(txtdn_date.Text, out _dn_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return 3; }
         string _dn_note = PageValidate.InputText(txtdn_note.Text, 50);
         N47_DeliveryNote_Model N47_DeliveryNote_MODEL = new N47_DeliveryNote_Model();
         N47_DeliveryNote_BLL N47_DeliveryNote_BLL = new N47_DeliveryNote_BLL();

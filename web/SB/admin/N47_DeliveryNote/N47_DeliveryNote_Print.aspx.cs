@@ -84,16 +84,15 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Print : System.W
                 StaticOper.MessagePop(this, "请上传.gif类型图片！");
                 return;
             }
-            //保存文件
-            string _Path = Server.MapPath("~/CALDATO/admin/N47_DeliveryNote/logo.gif");
-            FileUpload.SaveAs(_Path);
             //是否有效图
             if (!ImageOper.IsImage(FileUpload.PostedFile.InputStream))
             {
-                File.Delete(_Path);
                 StaticOper.MessagePop(this, "无效的图片！");
                 return;
             }
+            //保存文件
+            string _Path = Server.MapPath("~/CALDATO/admin/N47_DeliveryNote/logo.gif");
+            FileUpload.SaveAs(_Path);
         }
 
     }

@@ -47,7 +47,8 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_Edit : System.Web.UI.Pag
           SB_Common.MessageBox.Show(this.Page, "备注最多只能填写1000个字符！当前" + txtd_note.Text.Length + "字符");
           return;
         }
-        DateTime d_date =txtd_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txtd_date.Text.Trim() + ":00:00");
+        DateTime d_date = DateTime.MinValue;
+        if (txtd_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtd_date.Text.Trim() + ":00:00", out d_date)) { SB_Common.MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         string d_note =SB_Common.PageValidate.InputText(txtd_note.Text,1000);
         
         N47_Dispatch_BLL bll = new N47_Dispatch_BLL();

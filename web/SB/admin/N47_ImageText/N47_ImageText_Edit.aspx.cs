@@ -52,7 +52,8 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Edit : System.Web.UI.P
     {
         if (txtit_note.Text.Length > 1000)
         { MessageBox.Show(this.Page, "备注最多只能填写1000个字符！当前" + txtit_note.Text.Length + "字符"); return; }
-        DateTime? it_date = txtit_date.Text.Trim() == String.Empty ? DateTime.MinValue : Convert.ToDateTime(txtit_date.Text.Trim() + ":00:00");
+        DateTime it_date = DateTime.MinValue;
+        if (txtit_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtit_date.Text.Trim() + ":00:00", out it_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         string it_note = PageValidate.InputText(txtit_note.Text, 1000);
 
         N47_ImageText_BLL bll = new N47_ImageText_BLL();

@@ -45,7 +45,8 @@ public partial class SB_admin_N47_Materiel_N47_Materiel_Edit : System.Web.UI.Pag
             return;
         }
 
-        DateTime m_date = txtm_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txtm_date.Text.Trim() + ":00:00");
+        DateTime m_date = DateTime.MinValue;
+        if (txtm_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtm_date.Text.Trim() + ":00:00", out m_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         string m_note = SB_Common.PageValidate.InputText(txtm_note.Text, 1000);
 
 

@@ -48,7 +48,8 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Edit : System.We
         }
 
         int pr_number = int.Parse(txtpr_number.Text);
-        DateTime pr_date = txtpr_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txtpr_date.Text.Trim()+ ":00:00");
+        DateTime pr_date = DateTime.MinValue;
+        if (txtpr_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtpr_date.Text.Trim() + ":00:00", out pr_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         string pr_note = SB_Common.PageValidate.InputText(txtpr_note.Text, 1000);
         N47_Photographer_BLL pr_bll = new N47_Photographer_BLL();
         N47_Photographer_Model pr_model = pr_bll.GetModel(new Guid(this.ViewState["key"].ToString()));

@@ -52,7 +52,8 @@ public partial class SB_admin_N47_Planner_N47_Planner_Edit : System.Web.UI.Page
 
         }
 
-        DateTime pl_date = txtpl_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txtpl_date.Text.Trim() + ":00:00");
+        DateTime pl_date = DateTime.MinValue;
+        if (txtpl_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtpl_date.Text.Trim() + ":00:00", out pl_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
 
         string pl_note = PageValidate.InputText(txtpl_note.Text, 1000);
 

@@ -22,7 +22,7 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Insert : System.Web.UI
                 Response.Write("你无权访问该页面！");
                 Response.End();
             }
-            txtpf_number.Text = DateTime.Now.ToString(string.Format("yyMMddhhmmss{0}", DateTime.Now.Millisecond));
+            txtpf_number.Text = DateTime.Now.ToString("yyMMddHHmmssfff");
             txtProject.Attributes["ReadOnly"] = "ReadOnly";
 
             if (Request["pid"] != null
@@ -52,7 +52,7 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Insert : System.Web.UI
         if (result == 1)
         {
             MessageBox.ResponseScript(this, "window.opener.reload();");
-            txtpf_number.Text = DateTime.Now.ToString(string.Format("yyMMddhhmmss{0}", DateTime.Now.Millisecond));
+            txtpf_number.Text = DateTime.Now.ToString("yyMMddHHmmssfff");
         }
         else if (result == 2)
         {

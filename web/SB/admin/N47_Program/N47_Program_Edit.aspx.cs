@@ -60,7 +60,8 @@ public class SB_admin_N47_Program_N47_Program_Edit : System.Web.UI.Page
 
         #region 定义时间
        
-        DateTime pm_date = txtpm_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txtpm_date.Text.Trim() + ":00:00");
+        DateTime pm_date = DateTime.MinValue;
+        if (txtpm_date.Text.Trim() != string.Empty && !DateTime.TryParse(txtpm_date.Text.Trim() + ":00:00", out pm_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         #endregion
         #region 定义字符串
 

@@ -140,8 +140,8 @@ public partial class SB_admin_N47_Project_N47_Project_Edit : System.Web.UI.Page
             return;
         }
 
-        float unitPrice = 0f;
-        if (this.txtp_unitPrice.Text.Trim() != string.Empty && !float.TryParse(this.txtp_unitPrice.Text, out unitPrice))
+        decimal unitPrice = 0m;
+        if (this.txtp_unitPrice.Text.Trim() != string.Empty && !decimal.TryParse(this.txtp_unitPrice.Text, out unitPrice))
         {
             MessageBox.Show(this.Page, "错误！单价无效的格式！");
             return;
@@ -256,10 +256,19 @@ public partial class SB_admin_N47_Project_N47_Project_Edit : System.Web.UI.Page
         string p_material = PageValidate.InputText(this.txtp_material.Text, 100);
         string p_technology = PageValidate.InputText(this.txtp_technology.Text, 100);
         string p_design = this.txtp_design.Text;
-        DateTime p_program = this.txt_Program.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Program.Text));
-        DateTime p_production = this.txt_Production.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Production.Text));
-        DateTime p_materiel = this.txt_Materiel.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Materiel.Text));
-        DateTime p_dispatch = this.txt_Dispatch.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Dispatch.Text));
+        DateTime p_program, p_production, p_materiel, p_dispatch;
+        try
+        {
+            p_program = this.txt_Program.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Program.Text));
+            p_production = this.txt_Production.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Production.Text));
+            p_materiel = this.txt_Materiel.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Materiel.Text));
+            p_dispatch = this.txt_Dispatch.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", this.txt_Dispatch.Text));
+        }
+        catch (FormatException)
+        {
+            MessageBox.Show(this.Page, "无效的日期格式！");
+            return;
+        }
         string p_internalMaterial = PageValidate.InputText(this.txtp_internalMaterial.Text, 50);
         string p_outMaterial = PageValidate.InputText(this.txtp_outMaterial.Text, 50);
         string p_binding = PageValidate.InputText(this.txtp_binding.Text, 50);

@@ -48,8 +48,8 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
             return 3;
         }
 
-        float price = 0;
-        if (txtp_unitPrice.Text.Trim() != string.Empty && !float.TryParse(txtp_unitPrice.Text, out price))
+        decimal price = 0;
+        if (txtp_unitPrice.Text.Trim() != string.Empty && !decimal.TryParse(txtp_unitPrice.Text, out price))
         {
             MessageBox.Show(this.Page, "错误！单价无效的格式！");
             return 3;
@@ -163,10 +163,19 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
         string outMaterial = PageValidate.InputText(txtp_outMaterial.Text, 50);
         string binding = PageValidate.InputText(txtp_binding.Text, 50);
 
-        DateTime program = txt_Program.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Program.Text));
-        DateTime production = txt_Production.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Production.Text));
-        DateTime materiel = txt_Materiel.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Materiel.Text));
-        DateTime dispatch = txt_Dispatch.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Dispatch.Text));
+        DateTime program, production, materiel, dispatch;
+        try
+        {
+            program = txt_Program.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Program.Text));
+            production = txt_Production.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Production.Text));
+            materiel = txt_Materiel.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Materiel.Text));
+            dispatch = txt_Dispatch.Text == string.Empty ? DateTime.MinValue : DateTime.Parse(string.Format("{0}:00:00", txt_Dispatch.Text));
+        }
+        catch (FormatException)
+        {
+            MessageBox.Show(this.Page, "无效的日期格式！");
+            return 3;
+        }
 
         N47_Project_Model n47_Project_Model = new N47_Project_Model();
         N47_Project_BLL n47_Project_BLL = new N47_Project_BLL();

@@ -95,14 +95,14 @@ public partial class SB_admin_N47_Project_N47_Project_Print : System.Web.UI.Page
                 StaticOper.MessagePop(this, "请上传.gif类型图片！");
                 return;
             }
-            var path = MapPath("~/CALDATO/admin/N47_Project/logo.gif");
-            FileUpload.SaveAs(path);
-
             if (!ImageOper.IsImage(FileUpload.PostedFile.InputStream))
             {
-                System.IO.File.Delete(path);
                 StaticOper.MessagePop(this, "无效的图片！");
+                return;
             }
+
+            var path = MapPath("~/CALDATO/admin/N47_Project/logo.gif");
+            FileUpload.SaveAs(path);
             
         }
     }

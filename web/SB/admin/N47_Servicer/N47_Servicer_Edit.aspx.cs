@@ -44,7 +44,8 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Edit : System.Web.UI.Pag
             return;
         }
         //转换日期
-        DateTime datetime = txts_date.Text.Trim() == string.Empty ? DateTime.MinValue : Convert.ToDateTime(txts_date.Text.Trim() + ":00:00");
+        DateTime datetime = DateTime.MinValue;
+        if (txts_date.Text.Trim() != string.Empty && !DateTime.TryParse(txts_date.Text.Trim() + ":00:00", out datetime)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         //过滤输入
         string note = PageValidate.InputText(txts_note.Text, 1000);
         //添加数据

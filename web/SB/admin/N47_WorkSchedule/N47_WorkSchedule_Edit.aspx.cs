@@ -50,7 +50,8 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Edit : System.We
         }
         Guid uid = SB_Common.PageValidate.isGuid(this.ddlws_uid.Text.Trim());
         if (uid == Guid.Empty) { MessageBox.Show(this.Page, "操作员不存在！"); return; }
-        DateTime date = DateTime.Parse(txtws_date.Text);
+        DateTime date;
+        if (!DateTime.TryParse(txtws_date.Text, out date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return; }
         string content = PageValidate.InputText(txtws_content.Text, 500);
         string note = txtws_note.Text;
         //验证通过

@@ -69,7 +69,8 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Insert : System.
         Guid pid = new Guid(ViewState["pid"].ToString());
         Guid ws_uid= SB_Common.PageValidate.isGuid(this.ddlws_uid.Text.Trim());
         if (ws_uid == Guid.Empty) { MessageBox.Show (this.Page ,"操作员不存在！");  return 3; }
-        DateTime ws_date = DateTime.Parse(txtws_date.Text);
+        DateTime ws_date;
+        if (!DateTime.TryParse(txtws_date.Text, out ws_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return 3; }
         string ws_content = PageValidate.InputText(txtws_content.Text, 500);
         string ws_note = txtws_note.Text;
         //验证已经通过,下一步实例化对象

@@ -68,7 +68,6 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
         JsonArray arr = new JsonArray();
         DirectoryInfo dirinfo = new DirectoryInfo(dir);
         FileInfo[] files = dirinfo.GetFiles();
-        json.Accumulate("total", files.Length);
         string query = string.Empty;
         if (Request["query"] != null)
         {
@@ -89,10 +88,11 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
             obj.Accumulate("id", EncryptString.Encrypt(file.Name));
             obj.Accumulate("f_name", file.Name);
             obj.Accumulate("f_size", StaticOper.FormatFileSize(file.Length));
-            obj.Accumulate("f_date", file.CreationTime.ToString("yyyy-MM-dd hh:mm:ss"));
+            obj.Accumulate("f_date", file.CreationTime.ToString("yyyy-MM-dd HH:mm:ss"));
             arr.Add(obj);
         }
 
+        json.Accumulate("total", arr.Count);
         json.Accumulate("rows", arr);
         Response.Write(json);
         Response.End();
@@ -112,7 +112,7 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
 
         if (fileName == string.Empty)
         {
-            fileName = string.Format("{0}({1})", DateTime.Now.ToString("yyyyMMddhhmmss"), Guid.NewGuid());
+            fileName = string.Format("{0}({1})", DateTime.Now.ToString("yyyyMMddHHmmss"), Guid.NewGuid());
         }
 
         string filePath = string.Format("{0}{1}", dir, fileName);
@@ -202,25 +202,24 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
         SqlConnection conn = new SqlConnection(WebConnection.GetConnectionString(masterConnStr));
         JsonObject json = new JsonObject();
         conn.Open();
-
-        //找出数据库所有连接
-        SqlCommand cmd = new SqlCommand(string.Format("SELECT spid FROM dbo.sysprocesses ,dbo.sysdatabases WHERE dbo.sysprocesses.dbid= dbo.sysdatabases.dbid AND dbo.sysdatabases.Name='{0}'", database), conn);
-        SqlDataReader sdr = cmd.ExecuteReader();
-        var spidList = new List<Int16>();
-        while (sdr.Read())
-        {
-            spidList.Add(sdr.GetInt16(0));
-        }
-        sdr.Close();
-
-        //循环调用kill命令关闭数据库每一个连接
-        for (int i = 0; i < spidList.Count; i++)
-        {
-            cmd = new SqlCommand(string.Format("KILL {0}", spidList[i]), conn);
-            cmd.ExecuteNonQuery();
-        }
         try
         {
+            //找出数据库所有连接
+            SqlCommand cmd = new SqlCommand(string.Format("SELECT spid FROM dbo.sysprocesses ,dbo.sysdatabases WHERE dbo.sysprocesses.dbid= dbo.sysdatabases.dbid AND dbo.sysdatabases.Name='{0}'", database), conn);
+            SqlDataReader sdr = cmd.ExecuteReader();
+            var spidList = new List<Int16>();
+            while (sdr.Read())
+            {
+                spidList.Add(sdr.GetInt16(0));
+            }
+            sdr.Close();
+
+            //循环调用kill命令关闭数据库每一个连接
+            for (int i = 0; i < spidList.Count; i++)
+            {
+                cmd = new SqlCommand(string.Format("KILL {0}", spidList[i]), conn);
+                cmd.ExecuteNonQuery();
+            }
             cmd = new SqlCommand(sql, conn);
             cmd.Parameters.AddWithValue("@disk", filePath);
             cmd.CommandTimeout = 3600;
@@ -257,14 +256,22 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
         string newName = StaticOper.FileNameIllegalCharReplace(Request["newName"].ToString()).Trim();
         if (newName == string.Empty)
         {
-            newName = DateTime.Now.ToString("yyyyMMddhhmmss");
+            newName = DateTime.Now.ToString("yyyyMMddHHmmss");
         }
         string oldFilePath = string.Format("{0}{1}", dir, fileName);
         string newFilePath = string.Format("{0}{1}.bak", dir, newName);
 
-        File.Move(oldFilePath, newFilePath);
         JsonObject json = new JsonObject();
-        json.Accumulate("state", 1);
+        try
+        {
+            File.Move(oldFilePath, newFilePath);
+            json.Accumulate("state", 1);
+        }
+        catch (IOException)
+        {
+            json.Accumulate("state", -1);
+            json.Accumulate("data", "该文件名已存在！");
+        }
 
         Response.Write(json);
         Response.End();
