@@ -139,6 +139,12 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Insert : System.Web.UI
             MessageBox.Show(Page, "封面用纸最多只能填写50个字符！当前" + txtpf_cover.Text.Length + "字符");
             return 3;
         }
+        decimal money;
+        if ((txtpf_money.Text != string.Empty && !decimal.TryParse(txtpf_money.Text, out money)) || (txtpf_moneyP.Text != string.Empty && !decimal.TryParse(txtpf_moneyP.Text, out money)))
+        {
+            MessageBox.Show(Page, "请填写金额");
+            return 3;
+        }
         #endregion
         #region 赋值
         string pf_insidePages = PageValidate.InputText(txtpf_insidePages.Text, 50);
