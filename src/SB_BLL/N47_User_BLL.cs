@@ -242,7 +242,7 @@ namespace SB_BLL
         /// <summary>
         /// 管理员退出了
         /// </summary>
-        public static void AdminExist()
+        public static void AdminExit()
         {
             System.Web.HttpContext.Current.Response.Cookies[Admin].Value = "";
             System.Web.HttpContext.Current.Response.Cookies[Admin].Expires = System.DateTime.Now.AddDays(-1);

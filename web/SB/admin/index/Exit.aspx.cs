@@ -8,10 +8,10 @@ using System.Web.UI.WebControls.WebParts;
 using SB_BLL;
 using SB_Common;
 
-public partial class SI_admin_index_Exit : System.Web.UI.Page
+public partial class SB_admin_index_Exit : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        N47_User_BLL.AdminExist();
+        N47_User_BLL.AdminExit();
     }
 }

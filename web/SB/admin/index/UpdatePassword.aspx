@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="UpdatePassword.aspx.cs" Inherits="admin_index_UpdatePassword" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="UpdatePassword.aspx.cs" Inherits="SB_admin_index_UpdatePassword" %>
 <!DOCTYPE html>
 <html>
 <head>

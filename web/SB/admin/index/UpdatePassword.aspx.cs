@@ -9,7 +9,7 @@ using SB_BLL;
 using SB_Common;
 using Jayrock.Json;
 
-public partial class admin_index_UpdatePassword : System.Web.UI.Page
+public partial class SB_admin_index_UpdatePassword : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
