@@ -19,8 +19,8 @@
         <p>装订方式：<asp:TextBox ID="txtpf_bindingStyle" runat="server" /></p>
         <p>交货时间：<asp:TextBox ID="txtpf_delivery" runat="server" /></p>
         <p>交货方式：<asp:TextBox ID="txtpf_deliveryMode" runat="server" /></p>
-        <p>成品价：<asp:TextBox ID="txtpf_money" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="txtpf_money" ValidationExpression="\d+(\.\d{1,2})?" ErrorMessage="请填写金额" /></p>
-        <p>印前价：<asp:TextBox ID="txtpf_moneyP" runat="server" /><asp:RegularExpressionValidator ID="revp_guojiajiankubianyuandiqujintie" runat="server" ControlToValidate="txtpf_moneyP" ValidationExpression="\d+(\.\d{1,2})?" ErrorMessage="请填写金额" /></p>
+        <p>成品价：<asp:TextBox ID="txtpf_money" runat="server" /><asp:RegularExpressionValidator ID="revpf_money" runat="server" ControlToValidate="txtpf_money" ValidationExpression="\d+(\.\d{1,2})?" ErrorMessage="请填写金额" /></p>
+        <p>印前价：<asp:TextBox ID="txtpf_moneyP" runat="server" /><asp:RegularExpressionValidator ID="revpf_moneyP" runat="server" ControlToValidate="txtpf_moneyP" ValidationExpression="\d+(\.\d{1,2})?" ErrorMessage="请填写金额" /></p>
         <p>加工单位：<asp:TextBox ID="txtpf_ProcessingCompany" runat="server" /></p>
         <p>备注：<asp:TextBox ID="txtpf_note" runat="server" TextMode="MultiLine" /></p>
         <p><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /></p>

@@ -28,9 +28,9 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Edit : System.Web.UI.Page
     protected TextBox txtpf_delivery;
     protected TextBox txtpf_deliveryMode;
     protected TextBox txtpf_money;
-    protected RegularExpressionValidator RegularExpressionValidator1;
+    protected RegularExpressionValidator revpf_money;
     protected TextBox txtpf_moneyP;
-    protected RegularExpressionValidator revp_guojiajiankubianyuandiqujintie;
+    protected RegularExpressionValidator revpf_moneyP;
     protected TextBox txtpf_ProcessingCompany;
     protected TextBox txtpf_note;
     protected Button btnSubmit;
@@ -136,26 +136,26 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Edit : System.Web.UI.Page
             MessageBox.Show(this.Page, "封面用纸最多只能填写50个字符！当前" + this.txtpf_cover.Text.Length + "字符");
             return;
         }
-        string txtinsidePages = SB_Common.PageValidate.InputText(this.txtpf_insidePages.Text, 50);
-        string txtother = SB_Common.PageValidate.InputText(this.txtpf_other.Text, 50);
-        string txtbindingStyle = SB_Common.PageValidate.InputText(this.txtpf_bindingStyle.Text, 50);
-        string txtdelivery = SB_Common.PageValidate.InputText(this.txtpf_delivery.Text, 50);
-        string txtdeliveryMode = SB_Common.PageValidate.InputText(this.txtpf_deliveryMode.Text, 50);
-        string txtnote = SB_Common.PageValidate.InputText(this.txtpf_note.Text, 1000);
-        string txtnumber = SB_Common.PageValidate.InputText(this.txtpf_number.Text, 50);
-        string txtname = SB_Common.PageValidate.InputText(this.txtpf_name.Text, 50);
-        string txtsize = SB_Common.PageValidate.InputText(this.txtpf_size.Text, 50);
-        string txtamount = SB_Common.PageValidate.InputText(this.txtpf_amount.Text, 50);
-        string txtsumAmout = SB_Common.PageValidate.InputText(this.txtpf_sumAmout.Text, 50);
-        string txtcover = SB_Common.PageValidate.InputText(this.txtpf_cover.Text, 50);
+        string pf_insidePages = SB_Common.PageValidate.InputText(this.txtpf_insidePages.Text, 50);
+        string pf_other = SB_Common.PageValidate.InputText(this.txtpf_other.Text, 50);
+        string pf_bindingStyle = SB_Common.PageValidate.InputText(this.txtpf_bindingStyle.Text, 50);
+        string pf_delivery = SB_Common.PageValidate.InputText(this.txtpf_delivery.Text, 50);
+        string pf_deliveryMode = SB_Common.PageValidate.InputText(this.txtpf_deliveryMode.Text, 50);
+        string pf_note = SB_Common.PageValidate.InputText(this.txtpf_note.Text, 1000);
+        string pf_number = SB_Common.PageValidate.InputText(this.txtpf_number.Text, 50);
+        string pf_name = SB_Common.PageValidate.InputText(this.txtpf_name.Text, 50);
+        string pf_size = SB_Common.PageValidate.InputText(this.txtpf_size.Text, 50);
+        string pf_amount = SB_Common.PageValidate.InputText(this.txtpf_amount.Text, 50);
+        string pf_sumAmout = SB_Common.PageValidate.InputText(this.txtpf_sumAmout.Text, 50);
+        string pf_cover = SB_Common.PageValidate.InputText(this.txtpf_cover.Text, 50);
 
         //创建Model
         N47_PrintForm_BLL bll = new N47_PrintForm_BLL();
         N47_PrintForm_Model model = bll.GetModel(new Guid(this.ViewState["key"].ToString()));
-        decimal? txtmoney = (txtpf_money.Text==string.Empty?(decimal?)null:Convert.ToDecimal(txtpf_money.Text));
-        decimal? txtmoneyP = (txtpf_moneyP.Text == string.Empty ? (decimal?)null : Convert.ToDecimal(txtpf_moneyP.Text));
-        string txtprocessingCompany = SB_Common.PageValidate.InputText(this.txtpf_ProcessingCompany.Text, 50);
-        if (model.pf_number != txtnumber && bll.isExist(N47_PrintForm_DAL.pf_number, txtnumber))
+        decimal? pf_money = (txtpf_money.Text==string.Empty?(decimal?)null:Convert.ToDecimal(txtpf_money.Text));
+        decimal? pf_moneyP = (txtpf_moneyP.Text == string.Empty ? (decimal?)null : Convert.ToDecimal(txtpf_moneyP.Text));
+        string pf_ProcessingCompany = SB_Common.PageValidate.InputText(this.txtpf_ProcessingCompany.Text, 50);
+        if (model.pf_number != pf_number && bll.isExist(N47_PrintForm_DAL.pf_number, pf_number))
         {
             MessageBox.Show(this.Page, "该编号已存在请重新填写编号");
             return;
@@ -163,21 +163,21 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Edit : System.Web.UI.Page
         
         //更新操作
 
-        model.pf_insidePages = txtinsidePages;
-        model.pf_other = txtother;
-        model.pf_bindingStyle = txtbindingStyle;
-        model.pf_delivery = txtdelivery;
-        model.pf_deliveryMode = txtdeliveryMode;
-        model.pf_note = txtnote;
-        model.pf_number = txtnumber;
-        model.pf_name = txtname;
-        model.pf_size = txtsize;
-        model.pf_amount = txtamount;
-        model.pf_sumAmout = txtsumAmout;
-        model.pf_cover = txtcover;
-        model.pf_money = txtmoney;
-        model.pf_moneyP = txtmoneyP;
-        model.pf_ProcessingCompany = txtprocessingCompany;
+        model.pf_insidePages = pf_insidePages;
+        model.pf_other = pf_other;
+        model.pf_bindingStyle = pf_bindingStyle;
+        model.pf_delivery = pf_delivery;
+        model.pf_deliveryMode = pf_deliveryMode;
+        model.pf_note = pf_note;
+        model.pf_number = pf_number;
+        model.pf_name = pf_name;
+        model.pf_size = pf_size;
+        model.pf_amount = pf_amount;
+        model.pf_sumAmout = pf_sumAmout;
+        model.pf_cover = pf_cover;
+        model.pf_money = pf_money;
+        model.pf_moneyP = pf_moneyP;
+        model.pf_ProcessingCompany = pf_ProcessingCompany;
         
         bool flag = bll.Update(model);
         if (flag)

@@ -139,10 +139,10 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                 o.Accumulate("p_technology", dr[N47_Project_DAL.p_technology].ToString());
                 o.Accumulate("p_binding", dr[N47_Project_DAL.p_binding].ToString());
                 Guid pid = new Guid(dr[N47_Project_DAL.p_id].ToString());
-                bool p_notPlan = bll.IsArrangement(pid);
+                bool isArrangement = bll.IsArrangement(pid);
                 bool p_march = false;
                 bool p_complete = false;
-                if (p_notPlan)
+                if (isArrangement)
                 {
                     p_complete = bll.IsComplete(pid);
                     if (!p_complete)
@@ -150,7 +150,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                         p_march = true;
                     }
                 }
-                o.Accumulate("p_notPlan", !p_notPlan);
+                o.Accumulate("p_notPlan", !isArrangement);
                 o.Accumulate("p_march", p_march);
                 o.Accumulate("p_complete", p_complete);
                 if (!model.u_isAdmin)
@@ -282,8 +282,8 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
     /// 是否完成
     /// </summary>
     /// <param name="query"></param>
-    /// <param name="isCompany"></param>
-    private void p_complete(MyQuery query, bool isCompany, bool isOr, int group)
+    /// <param name="isComplete"></param>
+    private void p_complete(MyQuery query, bool isComplete, bool isOr, int group)
     {
         string sql = string.Format(@"
                 (Select count(*) From N47_Project  as p        
@@ -304,7 +304,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                                 (p_needServicer=1 and s_complete is null) 
 
                             ) ){0}
-            ", isCompany ? " =0 " : ">0");
+            ", isComplete ? " =0 " : ">0");
         query.AddParam(sql, isOr, group);
     }
     /// <summary>

@@ -305,12 +305,12 @@ public partial class SB_admin_N47_Project_N47_Project_Edit : System.Web.UI.Page
         model.p_needPhote = this.cbP_needPhote.Checked;
         model.p_needImageText = this.cbP_needImageText.Checked;
 
-        string[] Imgdel = list_ImageText.Text.Trim() == string.Empty || !cbP_needImageText.Checked ? null : this.list_ImageText.Text.Trim().Split(',');
-        string[] Photedel = list_Photographer.Text.Trim() == string.Empty || !cbP_needPhote.Checked ? null : this.list_Photographer.Text.Trim().Split(',');
-        string[] Planneradd = list_Planner.Text.Trim() == string.Empty || !cbP_needPlanner.Checked ? null : this.list_Planner.Text.Trim().Split(',');
-        string[] Servicerdd = list_Servicer.Text.Trim() == string.Empty || !cbP_needServicer.Checked ? null : this.list_Servicer.Text.Trim().Split(',');
+        string[] str_ImageText = list_ImageText.Text.Trim() == string.Empty || !cbP_needImageText.Checked ? null : this.list_ImageText.Text.Trim().Split(',');
+        string[] str_Photographer = list_Photographer.Text.Trim() == string.Empty || !cbP_needPhote.Checked ? null : this.list_Photographer.Text.Trim().Split(',');
+        string[] str_Planner = list_Planner.Text.Trim() == string.Empty || !cbP_needPlanner.Checked ? null : this.list_Planner.Text.Trim().Split(',');
+        string[] str_Servicer = list_Servicer.Text.Trim() == string.Empty || !cbP_needServicer.Checked ? null : this.list_Servicer.Text.Trim().Split(',');
 
-        bool isSucceed = projectBLL.Update(model, Imgdel, Photedel, Planneradd, Servicerdd);
+        bool isSucceed = projectBLL.Update(model, str_ImageText, str_Photographer, str_Planner, str_Servicer);
         if (isSucceed)
         {
             SB_Common.MessageBox.ResponseScript(this, "window.close();window.opener.reload();");

@@ -17,9 +17,9 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
     {
         SB_BLL.N47_User_BLL.AdminNotLoginBack();
 
-        FileBrowser _FileBrowser = new FileBrowser();
-        _FileBrowser.BasePath = ResolveUrl("~/SB/control/editor/ckfinder/");
-        _FileBrowser.SetupCKEditor(txtp_design);
+        FileBrowser fileBrowser = new FileBrowser();
+        fileBrowser.BasePath = ResolveUrl("~/SB/control/editor/ckfinder/");
+        fileBrowser.SetupCKEditor(txtp_design);
         Session["CKFinder:ChidrenDir"] = new N47_User_BLL().GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin))).u_user;
     }
 
@@ -136,7 +136,7 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
         }
 
         #endregion
-        Guid Orderstakerid = ddlp_orderTakers.Text.Trim() == string.Empty ? Guid.Empty : new Guid(ddlp_orderTakers.Text.Trim());
+        Guid orderTaker = ddlp_orderTakers.Text.Trim() == string.Empty ? Guid.Empty : new Guid(ddlp_orderTakers.Text.Trim());
 
         string name = PageValidate.InputText(txtp_name.Text, 100);
         Guid customer_id = PageValidate.isGuid(txtp_customer.Text);
@@ -154,8 +154,8 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
         string note = PageValidate.InputText(txtp_note.Text, 500);
 
         string spe = PageValidate.InputText(txtp_spe.Text, 100);
-        int? quantity2 = txtp_quantity.Text.Trim() == string.Empty ? null : new int?(Convert.ToInt32(txtp_quantity.Text.Trim()));
-        decimal? unitPrice = txtp_unitPrice.Text.Trim() == string.Empty ? null : new decimal?(Convert.ToDecimal(txtp_unitPrice.Text.Trim()));
+        int? quantity2 = txtp_quantity.Text.Trim() == string.Empty ? (int?)null : Convert.ToInt32(txtp_quantity.Text.Trim());
+        decimal? unitPrice = txtp_unitPrice.Text.Trim() == string.Empty ? (decimal?)null : Convert.ToDecimal(txtp_unitPrice.Text.Trim());
         string unit = PageValidate.InputText(txtp_unit.Text, 50);
         string material = PageValidate.InputText(txtp_material.Text, 100);
         string technology = PageValidate.InputText(txtp_technology.Text, 100);
@@ -177,51 +177,51 @@ public partial class SB_admin_N47_Project_N47_Project_Insert : System.Web.UI.Pag
             return 3;
         }
 
-        N47_Project_Model n47_Project_Model = new N47_Project_Model();
-        N47_Project_BLL n47_Project_BLL = new N47_Project_BLL();
+        N47_Project_Model model = new N47_Project_Model();
+        N47_Project_BLL projectBLL = new N47_Project_BLL();
 
-        n47_Project_Model.p_id = Guid.NewGuid();
-        n47_Project_Model.p_note = note;
-        n47_Project_Model.p_orderTakers = Orderstakerid;
-        n47_Project_Model.p_name = name;
-        n47_Project_Model.p_uid = new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin));
-        n47_Project_Model.p_customer = customer_id;
-        n47_Project_Model.p_depart = depart;
-        n47_Project_Model.p_linkman = linkman;
-        n47_Project_Model.p_tel = tel;
-        n47_Project_Model.p_qq = qq;
-        n47_Project_Model.p_contact = contact;
-        n47_Project_Model.p_address = address;
-        n47_Project_Model.p_spe = spe;
-        n47_Project_Model.p_design = txtp_design.Text;
-        n47_Project_Model.p_quantity = quantity2;
-        n47_Project_Model.p_unitPrice = unitPrice;
-        n47_Project_Model.p_unit = unit;
-        n47_Project_Model.p_material = material;
-        n47_Project_Model.p_technology = technology;
-        n47_Project_Model.p_internalMaterial = internalMaterial;
-        n47_Project_Model.p_outMaterial = outMaterial;
-        n47_Project_Model.p_binding = binding;
+        model.p_id = Guid.NewGuid();
+        model.p_note = note;
+        model.p_orderTakers = orderTaker;
+        model.p_name = name;
+        model.p_uid = new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin));
+        model.p_customer = customer_id;
+        model.p_depart = depart;
+        model.p_linkman = linkman;
+        model.p_tel = tel;
+        model.p_qq = qq;
+        model.p_contact = contact;
+        model.p_address = address;
+        model.p_spe = spe;
+        model.p_design = txtp_design.Text;
+        model.p_quantity = quantity2;
+        model.p_unitPrice = unitPrice;
+        model.p_unit = unit;
+        model.p_material = material;
+        model.p_technology = technology;
+        model.p_internalMaterial = internalMaterial;
+        model.p_outMaterial = outMaterial;
+        model.p_binding = binding;
 
-        n47_Project_Model.p_program = program;
-        n47_Project_Model.p_production = production;
-        n47_Project_Model.p_materiel = materiel;
-        n47_Project_Model.p_dispatch = dispatch;
+        model.p_program = program;
+        model.p_production = production;
+        model.p_materiel = materiel;
+        model.p_dispatch = dispatch;
 
-        n47_Project_Model.p_needPlanner = cbP_needPlanner.Checked;
-        n47_Project_Model.p_needServicer = cbP_needServicer.Checked;
-        n47_Project_Model.p_needPhote = cbP_needPhote.Checked;
-        n47_Project_Model.p_needImageText = cbP_needImageText.Checked;
+        model.p_needPlanner = cbP_needPlanner.Checked;
+        model.p_needServicer = cbP_needServicer.Checked;
+        model.p_needPhote = cbP_needPhote.Checked;
+        model.p_needImageText = cbP_needImageText.Checked;
 
         String[] str_ImageText = (list_ImageText.Text.Trim() != string.Empty && cbP_needImageText.Checked) ? list_ImageText.Text.Trim().Split(',') : null;
         String[] str_Photographer = (list_Photographer.Text.Trim() != string.Empty && cbP_needPhote.Checked) ? list_Photographer.Text.Trim().Split(',') : null;
         String[] str_Planner = (list_Planner.Text.Trim() != string.Empty && cbP_needPlanner.Checked) ? list_Planner.Text.Trim().Split(',') : null;
         String[] str_Servicer = (list_Servicer.Text.Trim() != string.Empty && cbP_needServicer.Checked) ? list_Servicer.Text.Trim().Split(',') : null;
 
-        n47_Project_Model.p_cdate = DateTime.Now;
+        model.p_cdate = DateTime.Now;
 
-        bool bl = n47_Project_BLL.Add(n47_Project_Model, str_ImageText, str_Photographer, str_Planner, str_Servicer);
-        if (bl == false)
+        bool isSucceed = projectBLL.Add(model, str_ImageText, str_Photographer, str_Planner, str_Servicer);
+        if (!isSucceed)
         {
             return 2;
         }

@@ -12,7 +12,7 @@
         <h2>工单：<asp:Literal ID="litp_name" runat="server" /></h2>
         <table>
             <tr><th>客户</th><td><asp:Literal ID="litCustomer" runat="server" /></td><th>部门</th><td><asp:Literal ID="litDepart" runat="server" /></td><th>联系人</th><td><asp:Literal ID="litLinkMan" runat="server" /></td></tr>
-            <tr><th>电话</th><td><asp:Literal ID="litTLE" runat="server" /></td><th>QQ</th><td><asp:Literal ID="litQQ" runat="server" /></td><th>其他联系方式</th><td><asp:Literal ID="litContact" runat="server" /></td></tr>
+            <tr><th>电话</th><td><asp:Literal ID="litTel" runat="server" /></td><th>QQ</th><td><asp:Literal ID="litQQ" runat="server" /></td><th>其他联系方式</th><td><asp:Literal ID="litContact" runat="server" /></td></tr>
             <tr><th>方案稿</th><td><asp:Literal ID="litFangAnGao" runat="server" /></td><th>制作稿</th><td><asp:Literal ID="litZhiZuoGao" runat="server" /></td><th>全完成</th><td><asp:Literal ID="litQuanWanCheng" runat="server" /></td></tr>
             <tr><th>规格</th><td><asp:Literal ID="litp_spe" runat="server" /></td><th>数量</th><td><asp:Literal ID="litp_quantity" runat="server" /></td><th>材料</th><td><asp:Literal ID="litp_material" runat="server" /></td></tr>
             <tr><th>其他工艺</th><td><asp:Literal ID="litp_technology" runat="server" /></td><th>备注</th><td colspan="3"><asp:Literal ID="litp_note" runat="server" /></td></tr>

@@ -38,7 +38,7 @@ public partial class SB_admin_N47_Project_N47_Project_Print : System.Web.UI.Page
                 litCustomer.Text = customerModel.c_name;
                 litDepart.Text = projectModel.p_depart;
                 litLinkMan.Text = projectModel.p_linkman;
-                litTLE.Text = projectModel.p_tel;
+                litTel.Text = projectModel.p_tel;
                 litQQ.Text = projectModel.p_qq;
                 litContact.Text = projectModel.p_contact;
 
@@ -51,8 +51,8 @@ public partial class SB_admin_N47_Project_N47_Project_Print : System.Web.UI.Page
                 N47_Planner_BLL plannerBLL = new N47_Planner_BLL();
                 cbsj.Checked = plannerBLL.isExistNotComplete(projectModel.p_id);
 
-                N47_Servicer_BLL serverBLL = new N47_Servicer_BLL();
-                cbyw.Checked = serverBLL.isExistNotComplete(projectModel.p_id);
+                N47_Servicer_BLL servicerBLL = new N47_Servicer_BLL();
+                cbyw.Checked = servicerBLL.isExistNotComplete(projectModel.p_id);
 
 
                 litFangAnGao.Text = projectModel.p_program == DateTime.MinValue ? string.Empty : projectModel.p_program.ToString("yyyy-MM-dd HH");
