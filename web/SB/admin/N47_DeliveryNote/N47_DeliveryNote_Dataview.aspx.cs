@@ -25,7 +25,7 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Dataview : Syste
         {
             int pageRows = int.Parse(Request["rows"].ToString());//每页显示行数
             int nowPage = int.Parse(Request["page"].ToString());//当前页面
-            JsonObject rss = new JsonObject();
+            JsonObject json = new JsonObject();
             int rowCount = 0;
             MyFrom from = new MyFrom(N47_DeliveryNote_DAL.TableName);
             from.FastInnerJoin(N47_DeliveryNote_DAL.TableName, N47_Customer_DAL.TableName, N47_DeliveryNote_DAL.dn_customer, N47_Customer_DAL.c_id);
@@ -42,26 +42,26 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Dataview : Syste
             query.AddOrder(N47_DeliveryNote_DAL.dn_index);
 
             BuildQuery(query);
-            DataTable SBdt = bll.PageingQuery(nowPage, pageRows, query, out rowCount);
-            rss.Accumulate("total", rowCount);
+            DataTable dt = bll.PageingQuery(nowPage, pageRows, query, out rowCount);
+            json.Accumulate("total", rowCount);
             JsonArray ja = new JsonArray();
-            for (int i = 0; i < SBdt.Rows.Count; i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow dataRow = SBdt.Rows[i];
-                JsonObject ssr = new JsonObject();
-                ssr.Accumulate("id", dataRow[N47_DeliveryNote_DAL.dn_id].ToString());
-                ssr.Accumulate("dn_number", dataRow[N47_DeliveryNote_DAL.dn_number].ToString());
-                ssr.Accumulate("dn_customer", dataRow[N47_Customer_DAL.c_name].ToString());
-                ssr.Accumulate("dn_address", dataRow[N47_DeliveryNote_DAL.dn_address].ToString());
-                ssr.Accumulate("dn_delivery", dataRow[N47_DeliveryNote_DAL.dn_delivery].ToString());
-                ssr.Accumulate("dn_date", dataRow[N47_DeliveryNote_DAL.dn_date].ToString());
-                ssr.Accumulate("dn_uid", dataRow[N47_User_DAL.u_name].ToString());
-                ssr.Accumulate("dn_note", dataRow[N47_DeliveryNote_DAL.dn_note].ToString());
+                DataRow dataRow = dt.Rows[i];
+                JsonObject item = new JsonObject();
+                item.Accumulate("id", dataRow[N47_DeliveryNote_DAL.dn_id].ToString());
+                item.Accumulate("dn_number", dataRow[N47_DeliveryNote_DAL.dn_number].ToString());
+                item.Accumulate("dn_customer", dataRow[N47_Customer_DAL.c_name].ToString());
+                item.Accumulate("dn_address", dataRow[N47_DeliveryNote_DAL.dn_address].ToString());
+                item.Accumulate("dn_delivery", dataRow[N47_DeliveryNote_DAL.dn_delivery].ToString());
+                item.Accumulate("dn_date", dataRow[N47_DeliveryNote_DAL.dn_date].ToString());
+                item.Accumulate("dn_uid", dataRow[N47_User_DAL.u_name].ToString());
+                item.Accumulate("dn_note", dataRow[N47_DeliveryNote_DAL.dn_note].ToString());
 
-                ja.Add(ssr);
+                ja.Add(item);
             }
-            rss.Accumulate("rows", ja);
-            Response.Write(rss);
+            json.Accumulate("rows", ja);
+            Response.Write(json);
             Response.End();
         }
     }

@@ -51,10 +51,10 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Delete : System.
             {
                 try
                 {
-                    String[] SBids = list.Split(',');
-                    int badNum = bll.Delete(SBids);
+                    String[] ids = list.Split(',');
+                    int count = bll.Delete(ids);
                     jsonRes.Accumulate("state", 1);
-                    jsonRes.Accumulate("data",  badNum);
+                    jsonRes.Accumulate("data",  count);
                 }
                 catch (Exception)
                 {

@@ -79,23 +79,23 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Edit : System.We
         string _dn_note = PageValidate.InputText(txtdn_note.Text, 50);
 
 
-        N47_DeliveryNote_BLL N47_DeliveryNote_BLL = new N47_DeliveryNote_BLL();
+        N47_DeliveryNote_BLL bll = new N47_DeliveryNote_BLL();
        
-        N47_DeliveryNote_Model N47_DeliveryNote_MODEL =N47_DeliveryNote_BLL.GetModel(new Guid(this.ViewState["key"].ToString()));
-        N47_DeliveryNote_MODEL.dn_number = _dn_number;
-        N47_DeliveryNote_MODEL.dn_customer = _dn_customer;
-        N47_DeliveryNote_MODEL.dn_address = _dn_address;
-        N47_DeliveryNote_MODEL.dn_delivery = _dn_delivery;
-        N47_DeliveryNote_MODEL.dn_date = _dn_date;
+        N47_DeliveryNote_Model model =bll.GetModel(new Guid(this.ViewState["key"].ToString()));
+        model.dn_number = _dn_number;
+        model.dn_customer = _dn_customer;
+        model.dn_address = _dn_address;
+        model.dn_delivery = _dn_delivery;
+        model.dn_date = _dn_date;
      
-        N47_DeliveryNote_MODEL.dn_note = _dn_note;
+        model.dn_note = _dn_note;
 
 
         JsonArray ja = new JsonArray();
         JsonReader jsonReader = new JsonTextReader(new StringReader(this.hfoption.Value));
         ja.Import(jsonReader);
        
-        bool result = N47_DeliveryNote_BLL.Update(N47_DeliveryNote_MODEL,ja);
+        bool result = bll.Update(model,ja);
         if (result) {
             MessageBox.ResponseScript(this,"window.close();window.opener.reload();");
             return;

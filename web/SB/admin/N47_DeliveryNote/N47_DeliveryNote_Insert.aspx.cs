@@ -83,23 +83,23 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Insert : System.
         DateTime _dn_date;
         if (!DateTime.TryParse(txtdn_date.Text, out _dn_date)) { MessageBox.Show(this.Page, "无效的日期格式！"); return 3; }
         string _dn_note = PageValidate.InputText(txtdn_note.Text, 50);
-        N47_DeliveryNote_Model N47_DeliveryNote_MODEL = new N47_DeliveryNote_Model();
-        N47_DeliveryNote_BLL N47_DeliveryNote_BLL = new N47_DeliveryNote_BLL();
+        N47_DeliveryNote_Model model = new N47_DeliveryNote_Model();
+        N47_DeliveryNote_BLL bll = new N47_DeliveryNote_BLL();
 
-        N47_DeliveryNote_MODEL.dn_id = Guid.NewGuid();
-        N47_DeliveryNote_MODEL.dn_number = _dn_number;
-        N47_DeliveryNote_MODEL.dn_customer = _dn_customer;
-        N47_DeliveryNote_MODEL.dn_address = _dn_address;
-        N47_DeliveryNote_MODEL.dn_delivery = _dn_delivery;
-        N47_DeliveryNote_MODEL.dn_date = _dn_date;
-        N47_DeliveryNote_MODEL.dn_uid = new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin));
-        N47_DeliveryNote_MODEL.dn_note = _dn_note;
+        model.dn_id = Guid.NewGuid();
+        model.dn_number = _dn_number;
+        model.dn_customer = _dn_customer;
+        model.dn_address = _dn_address;
+        model.dn_delivery = _dn_delivery;
+        model.dn_date = _dn_date;
+        model.dn_uid = new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin));
+        model.dn_note = _dn_note;
 
         JsonArray ja = new JsonArray();
         JsonReader jsonReader = new JsonTextReader(new StringReader(this.hfoption.Value));
         ja.Import(jsonReader);
        
-        bool result = N47_DeliveryNote_BLL.Add(N47_DeliveryNote_MODEL,ja);
+        bool result = bll.Add(model,ja);
         if (!result)
         {
             return 2;

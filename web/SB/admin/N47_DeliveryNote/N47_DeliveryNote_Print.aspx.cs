@@ -13,12 +13,12 @@ using System.IO;
 
 public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Print : System.Web.UI.Page
 {
-    private N47_User_Model LogoModel;
+    private N47_User_Model userModel;
     protected void Page_Load(object sender, EventArgs e)
     {
         N47_User_BLL.AdminNotLoginBack();//判断是否登录
         N47_User_BLL user_bll = new N47_User_BLL();
-        LogoModel = user_bll.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+        userModel = user_bll.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
 
         if (!IsPostBack)
         {
@@ -47,7 +47,7 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Print : System.W
             litdn_number.Text = (deliveryNote_model.dn_number != null) ? deliveryNote_model.dn_number.ToString() : string.Empty;
             litdn_date.Text = deliveryNote_model.dn_date.ToString("yyyy-MM-dd HH:mm");
 
-            if (LogoModel.u_isAdmin)
+            if (userModel.u_isAdmin)
             {
                 Panel.Visible = true;
             }

@@ -15,9 +15,9 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Insert : System.Web.UI
 
         if (!IsPostBack)
         {
-            N47_User_BLL dal = new N47_User_BLL();
-            SB_Model.N47_User_Model modelU = dal.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
-            if (modelU.u_isAdmin == false && modelU.u_role != 1)
+            N47_User_BLL userBLL = new N47_User_BLL();
+            SB_Model.N47_User_Model userModel = userBLL.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+            if (userModel.u_isAdmin == false && userModel.u_role != 1)
             {
                 Response.Write("你无权访问该页面！");
                 Response.End();
