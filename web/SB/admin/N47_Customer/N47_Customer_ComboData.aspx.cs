@@ -27,11 +27,11 @@ public partial class SB_admin_N47_Customer_N47_Customer_ComboData : System.Web.U
             query.AddColumn(N47_Customer_DAL.c_contact);
             query.AddColumn(N47_Customer_DAL.c_note);
             query.AddOrder(N47_Customer_DAL.c_index);
-            DataTable groupDT = bll.QueryData(query);
+            DataTable dt = bll.QueryData(query);
             JsonArray ja = new JsonArray();
-            for (int i = 0; i < groupDT.Rows.Count; i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow dr = groupDT.Rows[i];
+                DataRow dr = dt.Rows[i];
                 JsonObject jo = new JsonObject();
                 jo.Accumulate("id", dr[N47_Customer_DAL.c_id].ToString());
                 jo.Accumulate("c_name", dr[N47_Customer_DAL.c_name].ToString());

@@ -35,23 +35,23 @@ public partial class SB_admin_N47_Customer_N47_Customer_Dataview : System.Web.UI
             query.AddColumn(N47_Customer_DAL.c_udate);
             query.AddOrder(N47_Customer_DAL.c_index);
             BuildQuery(query);
-            DataTable groupDT = bll.PageingQuery(page, row, query, out total);
+            DataTable dt = bll.PageingQuery(page, row, query, out total);
             jo.Accumulate("total", total);
             JsonArray ja = new JsonArray();
-            for (int i = 0; i < groupDT.Rows.Count; i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow dr = groupDT.Rows[i];
-                JsonObject Rows = new JsonObject();
-                Rows.Accumulate("id", dr[N47_Customer_DAL.c_id].ToString());
-                Rows.Accumulate("c_name", dr[N47_Customer_DAL.c_name].ToString());
-                Rows.Accumulate("c_linkman", dr[N47_Customer_DAL.c_linkman].ToString());
-                Rows.Accumulate("c_tel", dr[N47_Customer_DAL.c_tel].ToString());
-                Rows.Accumulate("c_qq", dr[N47_Customer_DAL.c_qq].ToString());
-                Rows.Accumulate("c_address", dr[N47_Customer_DAL.c_address].ToString());
-                Rows.Accumulate("c_contact", dr[N47_Customer_DAL.c_contact].ToString());
-                Rows.Accumulate("c_note", dr[N47_Customer_DAL.c_note].ToString());
-                Rows.Accumulate("c_udate", dr[N47_Customer_DAL.c_udate].ToString());
-                ja.Add(Rows);
+                DataRow dr = dt.Rows[i];
+                JsonObject item = new JsonObject();
+                item.Accumulate("id", dr[N47_Customer_DAL.c_id].ToString());
+                item.Accumulate("c_name", dr[N47_Customer_DAL.c_name].ToString());
+                item.Accumulate("c_linkman", dr[N47_Customer_DAL.c_linkman].ToString());
+                item.Accumulate("c_tel", dr[N47_Customer_DAL.c_tel].ToString());
+                item.Accumulate("c_qq", dr[N47_Customer_DAL.c_qq].ToString());
+                item.Accumulate("c_address", dr[N47_Customer_DAL.c_address].ToString());
+                item.Accumulate("c_contact", dr[N47_Customer_DAL.c_contact].ToString());
+                item.Accumulate("c_note", dr[N47_Customer_DAL.c_note].ToString());
+                item.Accumulate("c_udate", dr[N47_Customer_DAL.c_udate].ToString());
+                ja.Add(item);
             }
             jo.Accumulate("rows", ja);
             Response.Write(jo);

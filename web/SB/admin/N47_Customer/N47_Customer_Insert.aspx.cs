@@ -18,12 +18,12 @@ N47_User_BLL.AdminNotLoginBack(); // 检测是否登陆
 /// 保存
 protected void btnSubmit_Click(object sender, EventArgs e)
 {
-int key= Save();
-if (key==1)
+int result= Save();
+if (result==1)
 {
      MessageBox.ResponseScript(this, "window.opener.reload('last');");
 }
-else if(key==2)
+else if(result==2)
 { 
   MessageBox.Show(this, "错误！保存失败");
 }
@@ -33,13 +33,13 @@ else if(key==2)
 ///  保存并关闭窗口 
 protected void btnClose_Click(object sender, EventArgs e)
 {
-int key= Save();
+int result= Save();
 
-if (key==1)
+if (result==1)
 {
     MessageBox.ResponseScript(this, "window.close();window.opener.reload('last');");
 }
-else if(key==2)
+else if(result==2)
 { 
   MessageBox.Show(this, "错误！保存失败"); 
 }

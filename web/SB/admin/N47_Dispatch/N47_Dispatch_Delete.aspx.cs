@@ -65,8 +65,8 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_Delete : System.Web.UI.P
             {
                 try
                 {
-                    string[] uidlist = deletelist.Split(',');
-                    int n = bll.Delete(uidlist);
+                    string[] ids = deletelist.Split(',');
+                    int n = bll.Delete(ids);
                     json.Accumulate("state", 1);
                     json.Accumulate("data", n);
                 }

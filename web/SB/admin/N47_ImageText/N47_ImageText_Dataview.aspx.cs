@@ -79,8 +79,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Dataview : System.Web.
             #region 1.0 权限控制
             if (model.u_isAdmin == false)
             {
-                Guid p_uid = model.u_id;
-                if (p_uid.ToString() == row["p_uid"].ToString().Trim())
+                if (model.u_id.ToString() == row["p_uid"].ToString().Trim())
                 {
                     isEdit = true;
                     isDelete = true;

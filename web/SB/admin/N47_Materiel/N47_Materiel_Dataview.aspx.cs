@@ -56,8 +56,7 @@ public partial class SB_admin_N47_Materiel_N47_Materiel_Dataview : System.Web.UI
             jo.Accumulate("m_complete", dr[N47_Materiel_DAL.m_complete].ToString());
             if (!model.u_isAdmin)
             {
-                Guid pidUser = model.u_id;
-                if (pidUser.ToString() == dr["p_uid"].ToString().Trim())
+                if (model.u_id.ToString() == dr["p_uid"].ToString().Trim())
                 {
                     isEdit = true;
                     isDelete = true;

@@ -49,8 +49,8 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Delete : System.
         {
             N47_Photographer_BLL bll = new N47_Photographer_BLL();
             JsonObject rq = new JsonObject();
-            string deleteKey = Request["deleteList"].ToString().Trim();
-            if (deleteKey.Trim() == string.Empty)
+            string deleteItems = Request["deleteList"].ToString().Trim();
+            if (deleteItems.Trim() == string.Empty)
             {
                 rq.Accumulate("state", -1);
                 rq.Accumulate("data", "抱歉 无效的参数！");
@@ -60,7 +60,7 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Delete : System.
                 try
                 {
                     #region 主体
-                    string[] keyList = deleteKey.Split(',');
+                    string[] keyList = deleteItems.Split(',');
                     int row = bll.Delete(keyList);
                     rq.Accumulate("state", 1);
                     rq.Accumulate("data", row);

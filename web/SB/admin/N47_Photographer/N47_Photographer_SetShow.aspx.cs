@@ -19,15 +19,15 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_SetShow : System
         if (Request["id"] != null && Request["show"] != null && Request["column"] != null)
         {
             JsonObject rq = new JsonObject();
-            bool flag_action;
-            flag_action = Request["show"].ToString() == "true" ? true : false;
-            string column_action = Request["column"].ToString();
+            bool show;
+            show = Request["show"].ToString() == "true" ? true : false;
+            string column = Request["column"].ToString();
             N47_Photographer_BLL pr_bll = new N47_Photographer_BLL();
             N47_Photographer_Model pr_model = pr_bll.GetModel(new Guid(Request["id"].ToString()));
-            if (column_action == "pr_complete")
+            if (column == "pr_complete")
             {
-                pr_model.pr_complete = flag_action;
-                if (flag_action) { pr_model.pr_completeDate = DateTime.Now; pr_model.pr_date = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:00:00")); }
+                pr_model.pr_complete = show;
+                if (show) { pr_model.pr_completeDate = DateTime.Now; pr_model.pr_date = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:00:00")); }
                 else { pr_model.pr_completeDate = DateTime.MinValue; pr_model.pr_date = DateTime.MinValue; }
             }
             bool flag = pr_bll.Update(pr_model);

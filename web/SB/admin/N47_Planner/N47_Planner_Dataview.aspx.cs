@@ -65,8 +65,7 @@ public partial class SB_admin_N47_Planner_N47_Planner_Dataview : System.Web.UI.P
 
             if (!model.u_isAdmin)
             {
-                Guid p_uid = model.u_id;
-                if (p_uid.ToString() == row["p_uid"].ToString().Trim())
+                if (model.u_id.ToString() == row["p_uid"].ToString().Trim())
                 {
                     isEdit = true;
                     isDelete = true;

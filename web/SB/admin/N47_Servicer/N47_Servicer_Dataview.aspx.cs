@@ -23,8 +23,8 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Dataview : System.Web.UI
         //验证登录
         N47_User_BLL.AdminNotLoginBack();
 
-        N47_User_BLL bll_ = new N47_User_BLL();
-        model = bll_.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+        N47_User_BLL userBll = new N47_User_BLL();
+        model = userBll.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
         JsonObject json = new JsonObject();
 
         MyFrom from = new MyFrom(N47_Servicer_DAL.TableName);

@@ -51,9 +51,9 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Delete : System.Web.UI.P
             N47_Servicer_BLL bll = new N47_Servicer_BLL();
             JsonObject json = new JsonObject();
 
-            string deleteKey = Request["deleteList"].ToString().Trim();
+            string deleteItems = Request["deleteList"].ToString().Trim();
 
-            if (deleteKey.Trim() == string.Empty)
+            if (deleteItems.Trim() == string.Empty)
             {
                 json.Accumulate("state", -1);
                 json.Accumulate("data", "抱歉 无效的参数！");
@@ -62,7 +62,7 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Delete : System.Web.UI.P
             {
                 try
                 {
-                    string[] deletelist = deleteKey.Split(',');
+                    string[] deletelist = deleteItems.Split(',');
 
                     int delResult = bll.Delete(deletelist);
 

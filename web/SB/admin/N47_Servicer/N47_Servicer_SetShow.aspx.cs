@@ -21,26 +21,26 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_SetShow : System.Web.UI.
             JsonObject json = new JsonObject();
             bool show = (Request["show"].ToString() == "true");
             string column = Request["column"].ToString();
-            N47_Servicer_Model Model;
+            N47_Servicer_Model model;
 
             //实际添加
             N47_Servicer_BLL bll = new N47_Servicer_BLL();
-            Model = bll.GetModel(new Guid(Request["id"].ToString()));
+            model = bll.GetModel(new Guid(Request["id"].ToString()));
             if (column == "s_complete")
             {
-                Model.s_complete = show;
+                model.s_complete = show;
                 if (show)
                 {
-                    Model.s_completeDate = DateTime.Now;
-                    Model.s_date = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:00:00"));
+                    model.s_completeDate = DateTime.Now;
+                    model.s_date = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:00:00"));
                 }
                 else
                 {
-                    Model.s_completeDate = DateTime.MinValue;
-                    Model.s_date = DateTime.MinValue;
+                    model.s_completeDate = DateTime.MinValue;
+                    model.s_date = DateTime.MinValue;
                 }
             }
-            bool result = bll.Update(Model);
+            bool result = bll.Update(model);
             if (result)
             {
                 json.Accumulate("state", 1);

@@ -20,11 +20,11 @@ public partial class SB_admin_N47_User_N47_User_ComboData : System.Web.UI.Page
             query.AddColumn(N47_User_DAL.u_id);
             query.AddColumn(N47_User_DAL.u_name);
             query.AddOrder(N47_User_DAL.u_index);
-            DataTable groupDT = bll.QueryData(query);
+            DataTable dt = bll.QueryData(query);
             JsonArray ja = new JsonArray();
-            for (int i = 0; i < groupDT.Rows.Count; i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow dr = groupDT.Rows[i];
+                DataRow dr = dt.Rows[i];
                 JsonObject jo = new JsonObject();
                 jo.Accumulate("id", dr[N47_User_DAL.u_id].ToString());
                 jo.Accumulate("u_name", dr[N47_User_DAL.u_name].ToString());

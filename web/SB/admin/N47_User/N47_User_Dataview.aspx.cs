@@ -34,23 +34,23 @@ public partial class SB_admin_N47_User_N47_User_Dataview : System.Web.UI.Page
             query.AddColumn(N47_User_DAL.u_cdate);
             query.AddOrder(N47_User_DAL.u_index);
             BuildQuery(query);
-            DataTable groupDT = bll.PageingQuery(page, row, query, out total);
+            DataTable dt = bll.PageingQuery(page, row, query, out total);
             jo.Accumulate("total", total);
             JsonArray ja = new JsonArray();
-            for (int i = 0; i < groupDT.Rows.Count; i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                DataRow dr = groupDT.Rows[i];
-                JsonObject Rows = new JsonObject();
-                Rows.Accumulate("id", dr[N47_User_DAL.u_id].ToString());
-                Rows.Accumulate("u_name", dr[N47_User_DAL.u_name].ToString());
-                Rows.Accumulate("u_sex", dr[N47_User_DAL.u_sex].ToString());
-                Rows.Accumulate("u_user", dr[N47_User_DAL.u_user].ToString());
-                Rows.Accumulate("u_isLogin", dr[N47_User_DAL.u_isLogin].ToString());
-                Rows.Accumulate("u_isAdmin", dr[N47_User_DAL.u_isAdmin].ToString());
-                Rows.Accumulate("u_role", dr[N47_User_DAL.u_role].ToString());
-                Rows.Accumulate("u_note", dr[N47_User_DAL.u_note].ToString());
-                Rows.Accumulate("u_cdate", dr[N47_User_DAL.u_cdate].ToString());
-                ja.Add(Rows);
+                DataRow dr = dt.Rows[i];
+                JsonObject item = new JsonObject();
+                item.Accumulate("id", dr[N47_User_DAL.u_id].ToString());
+                item.Accumulate("u_name", dr[N47_User_DAL.u_name].ToString());
+                item.Accumulate("u_sex", dr[N47_User_DAL.u_sex].ToString());
+                item.Accumulate("u_user", dr[N47_User_DAL.u_user].ToString());
+                item.Accumulate("u_isLogin", dr[N47_User_DAL.u_isLogin].ToString());
+                item.Accumulate("u_isAdmin", dr[N47_User_DAL.u_isAdmin].ToString());
+                item.Accumulate("u_role", dr[N47_User_DAL.u_role].ToString());
+                item.Accumulate("u_note", dr[N47_User_DAL.u_note].ToString());
+                item.Accumulate("u_cdate", dr[N47_User_DAL.u_cdate].ToString());
+                ja.Add(item);
             }
             jo.Accumulate("rows", ja);
             Response.Write(jo);

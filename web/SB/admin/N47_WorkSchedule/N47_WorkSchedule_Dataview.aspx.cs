@@ -25,8 +25,8 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Dataview : Syste
         
         if (Request["rows"] != null && Request["page"] != null)
         {
-            int model_rows = int.Parse(Request["rows"].ToString());
-            int model_page = int.Parse(Request["page"].ToString());
+            int pageRows = int.Parse(Request["rows"].ToString());
+            int nowPage = int.Parse(Request["page"].ToString());
             JsonObject result = new JsonObject();
             int totalCount = 0;
             bool isEdit, isDelete;
@@ -46,7 +46,7 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Dataview : Syste
             query.AddOrder(N47_WorkSchedule_DAL.ws_index);
             BuildQuery(query);//构造查询条件
             
-            DataTable dt = bll.PageingQuery(model_page, model_rows, query, out totalCount);
+            DataTable dt = bll.PageingQuery(nowPage, pageRows, query, out totalCount);
             result.Accumulate("total", totalCount);
             JsonArray rows = new JsonArray();
             for (int i = 0; i < dt.Rows.Count; i++)

@@ -21,9 +21,9 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Edit : System.We
             if (Request["id"] != null)
             {
                 //只有管理都可以修改其他人的计划
-                SB_BLL.N47_User_BLL bll1 = new SB_BLL.N47_User_BLL();
-                SB_Model.N47_User_Model model1 = bll1.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
-                if (model1.u_isAdmin) SelectUserPanel.Visible = true;
+                SB_BLL.N47_User_BLL userBll = new SB_BLL.N47_User_BLL();
+                SB_Model.N47_User_Model user = userBll.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
+                if (user.u_isAdmin) SelectUserPanel.Visible = true;
 
                 ViewState["key"] = Request["id"].ToString();
                 SB_BLL.N47_WorkSchedule_BLL bll = new SB_BLL.N47_WorkSchedule_BLL();
