@@ -139,11 +139,11 @@ namespace SB_BLL
         /// <param name="key">项目ID</param>
         public List<N47_Production_Model> GetProjectProduction(Guid key)
         {
-            var query = service.GetWhereData(
+            DataTable dt = service.GetWhereData(
                 string.Format("{0}=@{0}", N47_Production_DAL.pn_pid),
                 service.GetParam(N47_Production_DAL.pn_pid, key)
                 );
-            return DataTableToList(query);
+            return DataTableToList(dt);
         }
 
         /// <summary>
@@ -152,16 +152,16 @@ namespace SB_BLL
         public N47_Production_Model GetProjectProduction(Guid p_id, Guid p_userid,SqlTransaction tran)
         {
 
-            var query = service.GetWhereData(
+            DataTable dt = service.GetWhereData(
                 tran,
                 string.Format("{0}=@{0} AND {1}=@{1}", N47_Production_DAL.pn_pid, N47_Production_DAL.pn_uid)
                 , string.Empty
                 , service.GetParam(N47_Production_DAL.pn_pid, p_id)
                 , service.GetParam(N47_Production_DAL.pn_uid, p_userid)
                 );
-            if (query.Rows.Count > 0)
+            if (dt.Rows.Count > 0)
             {
-                return DataRowToModel(query.Rows[0]);
+                return DataRowToModel(dt.Rows[0]);
             }
             else
             {
@@ -191,22 +191,20 @@ namespace SB_BLL
                     keystr.Append(',');
                 }
             }
-            var query = service.DeleteWhereData(
+            return service.DeleteWhereData(
                 string.Format("{0}=@{0} and {1} not in ({2})", N47_Production_DAL.pn_pid, N47_Production_DAL.pn_id, keystr.ToString()),
                 tran,
                 paramList.ToArray()
                 );
-            return query;
         }
 
         public int DeleteProject(Guid p_id, System.Data.SqlClient.SqlTransaction tran)
         {
-            var query = service.DeleteWhereData(
+            return service.DeleteWhereData(
                 string.Format("{0}=@{0}", N47_Production_DAL.pn_pid),
                 tran,
                 service.GetParam(N47_Production_DAL.pn_pid, p_id)
                 );
-            return query;
         }
         #endregion
     }

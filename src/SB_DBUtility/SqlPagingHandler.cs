@@ -15,19 +15,19 @@ namespace SB_DBUtility
         /// <param name="ConnectionString">数据库链接字符串</param>
         /// <param name="columns">要显示的列名</param>
         /// <param name="orderby">排序</param>
-        /// <param name="formStr">查询的表及连接</param>
+        /// <param name="fromStr">查询的表及连接</param>
         /// <param name="pageindex">列出第几页</param>
         /// <param name="pageSize">每页条数</param>
         /// <param name="dataCount">数据总数</param>
         /// <returns>返回符合条件的记录</returns>
-        public DataTable FastPageInfo(string ConnectionString, string columns, string keyID, string ordercolumns, string formStr
-            , string whereClauses, string orderby, string pageOrder, string tableName, string showForm, int pageindex
+        public DataTable FastPageInfo(string ConnectionString, string columns, string keyID, string ordercolumns, string fromStr
+            , string whereClauses, string orderby, string pageOrder, string tableName, string showFrom, int pageindex
             , int pageSize, SqlParameter[] paramenters, out int dataCount)
         {
             #region 非主键分页
             string strSQL = null;
             //数据总数
-            int recordCount = SelectCount(ConnectionString, formStr, keyID, whereClauses, paramenters);
+            int recordCount = SelectCount(ConnectionString, fromStr, keyID, whereClauses, paramenters);
             dataCount = recordCount;
             int paramPageSize = pageSize;
             int paramIndex = pageSize * pageindex;
@@ -68,8 +68,8 @@ namespace SB_DBUtility
                 {11}
 
                 ORDER BY  {7}
-                ", columns, paramPageSize, paramIndex, keyID, ordercolumns, formStr, whereClauses
-                , orderby, pageOrder, tableName, keyID, showForm);
+                ", columns, paramPageSize, paramIndex, keyID, ordercolumns, fromStr, whereClauses
+                , orderby, pageOrder, tableName, keyID, showFrom);
             }
             else
             {
