@@ -14,23 +14,23 @@ namespace SB_Common
         /// <summary>
         /// 系统默认用途（与机器密钥一起决定结果，本身不是密钥）
         /// </summary>
-        public static string passKey = "SB_N47@Key";
+        public static string defaultPurpose = "SB_N47@Key";
 
         /// <summary>
         /// 用默认用途加密
         /// </summary>
         public static string Encrypt(string value)
         {
-            return Encrypt(value, passKey);
+            return Encrypt(value, defaultPurpose);
         }
 
         /// <summary>
         /// 用指定用途加密
         /// </summary>
-        public static string Encrypt(string value, string key)
+        public static string Encrypt(string value, string purpose)
         {
             byte[] data = Encoding.UTF8.GetBytes(value ?? string.Empty);
-            byte[] result = MachineKey.Protect(data, key);
+            byte[] result = MachineKey.Protect(data, purpose);
             StringBuilder sb = new StringBuilder();
             foreach (byte b in result)
             {
@@ -49,7 +49,7 @@ namespace SB_Common
             {
                 data[i] = Convert.ToByte(value.Substring(i * 2, 2), 16);
             }
-            return Encoding.UTF8.GetString(MachineKey.Unprotect(data, passKey));
+            return Encoding.UTF8.GetString(MachineKey.Unprotect(data, defaultPurpose));
         }
 
         /// <summary>
