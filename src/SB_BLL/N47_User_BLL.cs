@@ -234,7 +234,7 @@ namespace SB_BLL
         public static bool isAdminLogin()
         {
             string value = CookieEncrypt.GetEncryptedCookieValue(Admin);
-            return value != null && value != "" ? true : false;
+            return value != null && value != "";
         }
 
 

@@ -54,7 +54,7 @@ public partial class SB_admin_N47_DeliveryNote_N47_DeliveryNote_Print : System.W
 
             N47_DeliveryNoteDetails_BLL noteDetails_Bll = new N47_DeliveryNoteDetails_BLL();
             DataTable dt = noteDetails_Bll.DeliveryNoteDetails(deliveryNote_model.dn_id);
-            decimal totalPrice = new decimal(0.0);
+            decimal totalPrice = 0m;
             foreach (DataRow dr in dt.Rows)
             {
                 totalPrice+=Convert.ToDecimal(dr["dnd_sumPrice"].ToString());

@@ -58,7 +58,7 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_Dataview : System.Web.UI
             jsonobj.Accumulate("d_note", r[N47_Dispatch_DAL.d_note].ToString());
             jsonobj.Accumulate("d_complete", r[N47_Dispatch_DAL.d_complete].ToString());
 
-            if (model.u_isAdmin == false)
+            if (!model.u_isAdmin)
             {
                 if (model.u_id.ToString() == r["p_uid"].ToString().Trim())
                 {

@@ -25,7 +25,7 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_Delete : System.Web.UI.P
 
             try
             {
-                bool result = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1 ? true : false;
+                bool result = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1;
 
                 if (result)
                 {

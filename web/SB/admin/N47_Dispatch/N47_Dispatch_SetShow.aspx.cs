@@ -20,12 +20,12 @@ public partial class SB_admin_N47_Dispatch_N47_Dispatch_SetShow : System.Web.UI.
         if (Request["id"] != null && Request["show"] != null && Request["column"] != null)
         {
             JsonObject json = new JsonObject();
-            bool show = Request["show"].ToString() == "true" ? true : false;
+            bool show = Request["show"].ToString() == "true";
             string column = Request["column"].ToString();
 
             N47_Dispatch_BLL bll = new N47_Dispatch_BLL();
             N47_Dispatch_Model model = bll.GetModel(new Guid(Request["id"].ToString()));
-            if (column == "d_complete") model.d_complete = show ? true : false;
+            if (column == "d_complete") model.d_complete = show;
 
             bool result = bll.Update(model);
             if (result)

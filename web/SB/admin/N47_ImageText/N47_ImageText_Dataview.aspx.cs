@@ -77,7 +77,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Dataview : System.Web.
             newRow.Accumulate("it_complete", row[N47_ImageText_DAL.it_complete].ToString());
 
             #region 1.0 权限控制
-            if (model.u_isAdmin == false)
+            if (!model.u_isAdmin)
             {
                 if (model.u_id.ToString() == row["p_uid"].ToString().Trim())
                 {

@@ -26,7 +26,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Delete : System.Web.UI
 
             try
             {
-                bool flag = (1 == bll.Delete(new string[] { Request["deleteKey"].ToString() })) ? true : false;
+                bool flag = 1 == bll.Delete(new string[] { Request["deleteKey"].ToString() });
                 if (flag)
                 {
                     //删除成功

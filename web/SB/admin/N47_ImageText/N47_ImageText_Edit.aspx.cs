@@ -59,7 +59,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_Edit : System.Web.UI.P
         N47_ImageText_BLL bll = new N47_ImageText_BLL();
         N47_ImageText_Model model = bll.GetModel(new Guid(this.ViewState["key"].ToString()));
 
-        model.it_date = Convert.ToDateTime(it_date);
+        model.it_date = it_date;
         model.it_note = it_note;
         bool bol = bll.Update(model);
         if (bol)

@@ -13,7 +13,7 @@ public partial class SB_admin_N47_ImageText_N47_ImageText_SetShow : System.Web.U
         if (Request["id"] != null && Request["show"] != null && Request["column"] != null)
         {
             Jayrock.Json.JsonObject jbo = new Jayrock.Json.JsonObject();
-            bool state = Request["show"].ToString() == "true" ? true : false;
+            bool state = Request["show"].ToString() == "true";
             string column = Request["column"].ToString();
             SB_BLL.N47_ImageText_BLL bll = new SB_BLL.N47_ImageText_BLL();
             SB_Model.N47_ImageText_Model model = bll.GetModel(new Guid(Request["id"].ToString()));

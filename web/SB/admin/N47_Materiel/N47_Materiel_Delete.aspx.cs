@@ -26,7 +26,7 @@ public partial class SB_admin_N47_Materiel_N47_Materiel_Delete : System.Web.UI.P
             JsonObject returnRes = new JsonObject();
             try
             {
-                bool isSuccess = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1 ? true : false;
+                bool isSuccess = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1;
                 if (isSuccess)
                 {
                     returnRes.Accumulate("state", 1);

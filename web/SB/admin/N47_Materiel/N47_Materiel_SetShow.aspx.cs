@@ -19,7 +19,7 @@ public partial class SB_admin_N47_Materiel_N47_Materiel_SetShow : System.Web.UI.
         if (Request["id"] != null && Request["show"] != null && Request["column"] != null)
         {
             JsonObject returnRes = new JsonObject();
-            bool hasShow = Request["show"].ToString() == "true" ? true : false;
+            bool hasShow = Request["show"].ToString() == "true";
             string columnName = Request["column"].ToString();
 
             N47_Materiel_BLL bll = new N47_Materiel_BLL();

@@ -73,8 +73,8 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Dataview : Syste
                 else if (model.u_id.ToString() == dr["pr_uid"].ToString().Trim()) { isEdit = true; isDelete = false; }
                 else                          { isEdit = false; isDelete = false; }
             }
-            joLine.Accumulate("isEdit", isEdit == true ? true : false);
-            joLine.Accumulate("isDelete", isDelete == true ? true : false);
+            joLine.Accumulate("isEdit", isEdit);
+            joLine.Accumulate("isDelete", isDelete);
 
             jaRow.Add(joLine);
         }

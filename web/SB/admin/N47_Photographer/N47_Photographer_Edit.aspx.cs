@@ -53,11 +53,11 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_Edit : System.We
         string pr_note = SB_Common.PageValidate.InputText(txtpr_note.Text, 1000);
         N47_Photographer_BLL pr_bll = new N47_Photographer_BLL();
         N47_Photographer_Model pr_model = pr_bll.GetModel(new Guid(this.ViewState["key"].ToString()));
-        pr_model.pr_number = Convert.ToInt32(pr_number);
-        pr_model.pr_date = Convert.ToDateTime(pr_date);
+        pr_model.pr_number = pr_number;
+        pr_model.pr_date = pr_date;
         pr_model.pr_note = pr_note;
         bool flag = pr_bll.Update(pr_model);
-        if (flag == true)
+        if (flag)
         {
             MessageBox.ResponseScript(this, "window.close();window.opener.pr_reload();");
         }

@@ -20,7 +20,7 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_SetShow : System
         {
             JsonObject rq = new JsonObject();
             bool show;
-            show = Request["show"].ToString() == "true" ? true : false;
+            show = Request["show"].ToString() == "true";
             string column = Request["column"].ToString();
             N47_Photographer_BLL pr_bll = new N47_Photographer_BLL();
             N47_Photographer_Model pr_model = pr_bll.GetModel(new Guid(Request["id"].ToString()));
@@ -31,7 +31,7 @@ public partial class SB_admin_N47_Photographer_N47_Photographer_SetShow : System
                 else { pr_model.pr_completeDate = DateTime.MinValue; pr_model.pr_date = DateTime.MinValue; }
             }
             bool flag = pr_bll.Update(pr_model);
-            if (flag == true)
+            if (flag)
             {
                 rq.Accumulate("state", 1);
                 rq.Accumulate("data", "已保存设置！");

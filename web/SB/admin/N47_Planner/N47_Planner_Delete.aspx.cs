@@ -25,7 +25,7 @@ public partial class SB_admin_N47_Planner_N47_Planner_Delete : System.Web.UI.Pag
             JsonObject Data = new JsonObject();
             try
             {
-                bool isOk = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1 ? true : false;
+                bool isOk = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1;
 
                 if (isOk)
                 {

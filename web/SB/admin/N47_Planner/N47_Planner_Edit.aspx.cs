@@ -61,7 +61,7 @@ public partial class SB_admin_N47_Planner_N47_Planner_Edit : System.Web.UI.Page
 
         N47_Planner_Model model = bll.GetModel(new Guid(ViewState["key"].ToString()));
         
-        model.pl_date = Convert.ToDateTime(pl_date);
+        model.pl_date = pl_date;
         model.pl_note = pl_note;
 
         bool isOk = bll.Update(model);

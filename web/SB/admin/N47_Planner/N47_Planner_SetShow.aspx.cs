@@ -22,7 +22,7 @@ public partial class SB_admin_N47_Planner_N47_Planner_SetShow : System.Web.UI.Pa
         {
 
             JsonObject Data = new JsonObject();
-            bool show = Request["show"].ToString() == "true" ? true : false;
+            bool show = Request["show"].ToString() == "true";
 
 
             String column = Request["column"].ToString();

@@ -21,8 +21,8 @@ public class SB_admin_N47_PrintForm_N47_PrintForm_Dataview : System.Web.UI.Page
         // 在此处放置用户代码以初始化页面
         if ((Request["rows"] != null) && (Request["page"] != null))
         {
-            int intPageSize = int.Parse(Request["rows"].ToString()); ;
-            int intPageIndex = int.Parse(Request["page"].ToString()); ;
+            int intPageSize = int.Parse(Request["rows"].ToString());
+            int intPageIndex = int.Parse(Request["page"].ToString());
             JsonObject obj = new JsonObject();
             int totalCount = 0;
             

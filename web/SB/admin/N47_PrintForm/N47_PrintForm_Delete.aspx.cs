@@ -19,7 +19,7 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Delete : System.Web.UI
             JsonObject result = new JsonObject();
             try
             {
-                bool isSucceed = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1 ? true : false;
+                bool isSucceed = bll.Delete(new string[] { Request["deleteKey"].ToString() }) == 1;
                 if (isSucceed)
                 {
                     result.Accumulate("state", 1);

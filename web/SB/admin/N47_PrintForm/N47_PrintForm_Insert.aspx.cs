@@ -17,7 +17,7 @@ public partial class SB_admin_N47_PrintForm_N47_PrintForm_Insert : System.Web.UI
         {
             N47_User_BLL userBLL = new N47_User_BLL();
             SB_Model.N47_User_Model userModel = userBLL.GetModel(new Guid(N47_User_BLL.getUser(N47_User_BLL.Admin)));
-            if (userModel.u_isAdmin == false && userModel.u_role != 1)
+            if (!userModel.u_isAdmin && userModel.u_role != (int)N47_User_Role.SYS)
             {
                 Response.Write("你无权访问该页面！");
                 Response.End();

@@ -14,7 +14,7 @@ public class SB_admin_N47_Program_N47_Program_SetShow : System.Web.UI.Page
         {
             JsonObject result = new JsonObject();
 
-            bool show = (Request["show"].ToString() == "true") ? true : false;
+            bool show = Request["show"].ToString() == "true";
             string column = Request["column"].ToString();
 
             N47_Program_BLL bll = new N47_Program_BLL();

@@ -30,7 +30,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
             int pagesize = int.Parse(Request["rows"].ToString());
             int pageindex = int.Parse(Request["page"].ToString());
             Guid cuserid = Guid.Empty;//拥有者
-            if (!model.u_isAdmin && model.u_role != 1)
+            if (!model.u_isAdmin && model.u_role != (int)N47_User_Role.SYS)
             {
                 if (Request["all"] == null)
                 {
@@ -97,7 +97,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                 DataRow dr = dt.Rows[i];
 
                 JsonObject o = new JsonObject();
-                isCreate = model.u_id.ToString() == dr["createUser"].ToString().Trim() ? true : false;
+                isCreate = model.u_id.ToString() == dr["createUser"].ToString().Trim();
                 o.Accumulate("isCreate", isCreate);
                 o.Accumulate("id", dr[N47_Project_DAL.p_id].ToString());
                 o.Accumulate("p_name", dr[N47_Project_DAL.p_name].ToString());
@@ -124,7 +124,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                     o.Accumulate("p_unitPrice", dr[N47_Project_DAL.p_unitPrice].ToString());
                     o.Accumulate("p_sumPrice", dr["p_sumPrice"].ToString());
                 }
-                else if (model.u_role == 1)
+                else if (model.u_role == (int)N47_User_Role.SYS)
                 {
                     if (isCreate)
                     {
@@ -155,7 +155,7 @@ public partial class SB_admin_N47_Project_N47_Project_Dataview : System.Web.UI.P
                 o.Accumulate("p_complete", p_complete);
                 if (!model.u_isAdmin)
                 {
-                    canEdit = model.u_id.ToString() == dr["createUser"].ToString().Trim() ? true : false;
+                    canEdit = model.u_id.ToString() == dr["createUser"].ToString().Trim();
                 }
                 o.Accumulate("isEdit", canEdit);
                 o.Accumulate("isDelete", canEdit);

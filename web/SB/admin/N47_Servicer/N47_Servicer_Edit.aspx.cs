@@ -52,7 +52,7 @@ public partial class SB_admin_N47_Servicer_N47_Servicer_Edit : System.Web.UI.Pag
         N47_Servicer_BLL bll = new N47_Servicer_BLL();
         N47_Servicer_Model model = bll.GetModel(new Guid(ViewState["key"].ToString()));
 
-        model.s_date = Convert.ToDateTime(datetime);
+        model.s_date = datetime;
         model.s_note = note;
 
         bool result = bll.Update(model);

@@ -63,7 +63,7 @@ public partial class SB_admin_N47_WorkSchedule_N47_WorkSchedule_Dataview : Syste
                 isEdit = isDelete = true;
                 if (!model.u_isAdmin)
                 {
-                    isEdit = isDelete = ((model.u_id.ToString() == dr["createUser"].ToString().Trim()) ? true : false);
+                    isEdit = isDelete = (model.u_id.ToString() == dr["createUser"].ToString().Trim());
                 }
                 obj.Accumulate("isEdit", isEdit);
                 obj.Accumulate("isDelete", isDelete);

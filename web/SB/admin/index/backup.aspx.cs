@@ -185,7 +185,7 @@ public partial class SB_admin_index_backup : System.Web.UI.Page
     private void removeFile()
     {
         string fileName = EncryptString.Decrypt(Request["fileName"].ToString());
-        string filePath = string.Format(string.Format("{0}{1}", dir, fileName));
+        string filePath = string.Format("{0}{1}", dir, fileName);
         File.Delete(filePath);
         JsonObject json = new JsonObject();
         json.Accumulate("state", 1);

@@ -37,7 +37,7 @@ public partial class SB_admin_index_index : System.Web.UI.Page
             litJD.Visible = true;
         }
 
-        if (userModel.u_role == 1)
+        if (userModel.u_role == (int)N47_User_Role.SYS)
         {
             litPrintForm.Visible = true;
             litDeliveryNote.Visible = true;
