@@ -19,9 +19,9 @@ namespace SB_DBUtility
         }
 
         /// <summary>
-        /// 以主表构造（分页查询本身已按主键去重，标志不改变生成的语句）
+        /// 以主表构造（distinct：去重；分页查询本身已按主键去重，它不改变生成的语句）
         /// </summary>
-        public MyFrom(string mainTable, bool flag)
+        public MyFrom(string mainTable, bool distinct)
             : this(mainTable)
         {
         }
